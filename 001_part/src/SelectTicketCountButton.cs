@@ -1,0 +1,43 @@
+using UnityEngine;
+
+/// <summary>
+/// Toggles the count drop-down and holds the count last picked through TicketCountItem.
+/// </summary>
+public class SelectTicketCountButton : MonoBehaviour {
+
+    public GameObject dragPanel;
+    private int selectCount;
+    
+	// Use this for initialization
+	void Start () {
+      
+	}
+
+	// Update is called once per frame
+	void Update () {
+	
+	}
+
+    void OnClick()
+    {
+        if (dragPanel.activeSelf)
+        {
+            dragPanel.SetActive(false);
+        }
+        else
+        {
+            dragPanel.SetActive(true);
+        }
+    }
+
+    public void SetCount(int count)
+    {
+        selectCount = count;
+    }
+
+    public int GetCount()
+    {
+        return selectCount;
+    }
+
+}

@@ -1,0 +1,207 @@
+using UnityEngine;
+using System;
+
+using System.Runtime.InteropServices;
+
+
+/// <summary>
+/// Posts the captured texture to Facebook and Twitter and saves it to the camera folder, depending
+/// on the checked boxes.
+/// </summary>
+public class SocialUploadButton : MonoBehaviour {
+
+    [DllImport ("__Internal")]
+    private static extern void _ScreenshotWriteToAlbum (string filename);
+
+	public GameObject parentPanel ;
+	public UICheckbox facebookCheck ;
+	public UICheckbox twitterCheck ;
+
+	public UICheckbox albumCheck;
+	public UIInput input ;
+	public UITexture uiTexture ;
+
+	private bool bWaitUpload = false;
+	private bool _hasPublishPermission = false ;
+	bool _hasPublishActions = false ;
+
+	/// <summary>
+	/// Both outcomes close the wait panel and destroy the parent panel, so the share screen always
+	/// ends after one Facebook reply.
+	/// </summary>
+	void  completionHandler (string error , object result)
+    {
+		GameObject obj = null;       
+
+		if (error != null)
+        {
+			obj = GameManager.Instance.GetUiPanelManager().PopupPanel(UiPanelManager.UI_PANEL.POPUP_MESSAGE);
+            obj.GetComponent<PopupMessagePanel>().PopupMessage(PopupMessagePanel.SYSTEM_POPUP.SYSTEM_UPLOAD_FAIL, null);
+            Debug.LogError(error);
+			GameManager.Instance.GetUiPanelManager().CloseWaitPanel() ;
+			GameManager.Instance.GetUiPanelManager().NotifyAndDestroy(parentPanel);
+		}
+        else
+        {
+			Debug.Log ("upload succeed");
+			obj = GameManager.Instance.GetUiPanelManager().PopupPanel(UiPanelManager.UI_PANEL.POPUP_MESSAGE);
+            obj.GetComponent<PopupMessagePanel>().PopupMessage(PopupMessagePanel.SYSTEM_POPUP.SYSTEM_UPLOAD_SUCCESS, null);
+            StatisticsManager.Instance.AddSocialCount();
+			GameManager.Instance.GetUiPanelManager().CloseWaitPanel() ;
+			GameManager.Instance.GetUiPanelManager().NotifyAndDestroy(parentPanel);
+		}
+	}
+
+    // Use this for initialization
+    void Start()
+    {
+        FacebookAndroid.init(true);
+
+		FacebookManager.reauthorizationSucceededEvent += () => {
+			// Permissions are re-read after reauthorization so PostImage can see whether
+			// publishing is now allowed.
+			_hasPublishPermission = FacebookAndroid.getSessionPermissions().Contains( "publish_stream" );
+			_hasPublishActions = FacebookAndroid.getSessionPermissions().Contains( "publish_actions" );
+			// Finishes an upload that was postponed by FacebookUpload while login was pending.
+			if( bWaitUpload == true )
+			{
+				PostImage();
+				bWaitUpload = false;
+			}
+		};
+
+		// listen for a successful login or that the session was restored from the cache
+		FacebookManager.sessionOpenedEvent += () => {
+			// Without publish permission the session is reauthorized, and the upload resumes in
+			// the handler above.
+			if( _hasPublishPermission && bWaitUpload == true )
+			{
+				PostImage();
+			}
+			else
+			{
+				string[] readPermissions = new string[] { "publish_actions","publish_stream" };
+				FacebookAndroid.reauthorizeWithPublishPermissions( readPermissions, FacebookSessionDefaultAudience.Everyone);
+			}
+		};
+
+        TwitterAndroid.init("YOUR_TWITTER_CONSUMER_KEY", "YOUR_TWITTER_CONSUMER_SECRET");
+        
+	}
+
+    void OnClick()
+    {
+		bool bUpload = false;
+
+        if (facebookCheck.isChecked)
+        {
+            FacebookUpload();
+
+			bUpload = true;
+        }
+
+		if (twitterCheck.isChecked) {
+			
+			TwitterUpload();
+			bUpload = true;
+		}
+
+		if (albumCheck.isChecked) {
+			AlbumUpload();
+		}
+
+		// The wait popup only goes up for network uploads, which end in completionHandler; a lone
+		// album save closes the panel at once.
+		if (bUpload) {
+			GameManager.Instance.GetUiPanelManager().PopupPanel(UiPanelManager.UI_PANEL.WAIT) ;
+		} else if (albumCheck.isChecked) {
+			GameManager.Instance.GetUiPanelManager().NotifyAndDestroy(parentPanel);
+		}
+
+    }
+
+    void FacebookUpload()
+    {
+        // With no valid session, login starts and bWaitUpload makes the session events post the
+        // image afterwards.
+        if (!FacebookAndroid.isSessionValid())
+        {
+            string[] readPermissions = new string[] { "email" };
+			FacebookAndroid.loginWithReadPermissions( readPermissions );
+			bWaitUpload = true;
+			return ;
+        }
+            
+        PostImage();
+
+
+    }
+
+    void PostImage()
+    {
+		
+        Texture2D texture2D = (Texture2D)uiTexture.mainTexture;
+        byte[] image = texture2D.EncodeToPNG();
+
+		// Without publish permission nothing is posted and completionHandler is never called.
+		if( _hasPublishPermission )
+		{
+
+			Facebook.instance.postImage(image, input.label.text, completionHandler);
+		}
+    }
+
+    void TwitterUpload()
+    {
+        if (!TwitterAndroid.isLoggedIn())
+        {
+            TwitterAndroid.showLoginDialog();
+            Debug.Log("show loginDialog");
+            return;
+        }
+        Debug.Log("login twitter");
+        
+        Texture2D texture2D = (Texture2D)uiTexture.mainTexture;
+        byte[] image = texture2D.EncodeToPNG();
+
+        TwitterAndroid.postStatusUpdate(input.label.text, image);
+    }
+
+    private string GetDocumentsPath()
+    {
+
+        // Drops the last five characters of dataPath and then its last folder before appending
+        // Documents.
+        string path = Application.dataPath.Substring(0, Application.dataPath.Length - 5);
+        path = path.Substring(0, path.LastIndexOf("/"));
+        return path + "/Documents/";
+    }
+
+    public string ScreenShotNameByDate(int width, int height)
+    {
+        return string.Format("{0}/screen_{1}x{2}_{3}.png",
+                             GetDocumentsPath(), width, height,
+                             System.DateTime.Now.ToString("yyyy-MM-dd_HH-mm-ss"));
+    }
+
+
+    public string ScreenShotName()
+    {
+        return string.Format("{0}/screenshot.png", GetDocumentsPath());
+    }
+
+    void AlbumUpload()
+    {
+        Texture2D texture2D = (Texture2D)uiTexture.mainTexture;
+        JPGEncoder jpgEncoder = new JPGEncoder(texture2D, 75);
+        string fileName = string.Format("ei_screenshot_{0}.jpg",System.DateTime.Now.ToString("yyyy-MM-dd_HH-mm-ss"));
+        // Walks up four folders from the app data path to reach the shared DCIM camera folder.
+        string filePath = Application.persistentDataPath 
+            + "/../../../../DCIM/Camera/"+fileName;
+        System.IO.File.WriteAllBytes(filePath, jpgEncoder.GetBytes());
+
+        // Lets the gallery see the new file.
+        GameManager.Instance.RefreshGallery();
+        Debug.Log(fileName);
+    }
+}

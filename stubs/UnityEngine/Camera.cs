@@ -10,6 +10,8 @@ namespace UnityEngine
         public float orthographicSize { get; set; } = 5f;
         public int cullingMask { get; set; } = -1;
         public float depth { get; set; }
+        /// <summary>Normalized viewport on the screen; the mapping below goes through it.</summary>
+        public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
 
         /// <summary>The enabled camera on an active scene object tagged "MainCamera".</summary>
         public static Camera main
@@ -35,15 +37,17 @@ namespace UnityEngine
             }
         }
 
+        float PixelWidth => Screen.width * rect.width;
+        float PixelHeight => Screen.height * rect.height;
         float ViewHeight => 2f * orthographicSize;
-        float ViewWidth => Screen.height == 0 ? 0 : ViewHeight * Screen.width / Screen.height;
+        float ViewWidth => PixelHeight == 0 ? 0 : ViewHeight * PixelWidth / PixelHeight;
 
         /// <summary>Screen pixels (z: distance in front of the camera) to a world point.</summary>
         public Vector3 ScreenToWorldPoint(Vector3 p)
         {
             var c = transform.position;
-            float sx = Screen.width == 0 ? 0 : p.x / Screen.width - 0.5f;
-            float sy = Screen.height == 0 ? 0 : p.y / Screen.height - 0.5f;
+            float sx = PixelWidth == 0 ? 0 : (p.x - Screen.width * rect.x) / PixelWidth - 0.5f;
+            float sy = PixelHeight == 0 ? 0 : (p.y - Screen.height * rect.y) / PixelHeight - 0.5f;
             return new Vector3(c.x + sx * ViewWidth, c.y + sy * ViewHeight, c.z + p.z);
         }
 
@@ -52,8 +56,8 @@ namespace UnityEngine
         {
             var c = transform.position;
             float w = ViewWidth, h = ViewHeight;
-            float x = w == 0 ? 0 : ((p.x - c.x) / w + 0.5f) * Screen.width;
-            float y = h == 0 ? 0 : ((p.y - c.y) / h + 0.5f) * Screen.height;
+            float x = w == 0 ? 0 : ((p.x - c.x) / w + 0.5f) * PixelWidth + Screen.width * rect.x;
+            float y = h == 0 ? 0 : ((p.y - c.y) / h + 0.5f) * PixelHeight + Screen.height * rect.y;
             return new Vector3(x, y, p.z - c.z);
         }
 
@@ -65,6 +69,7 @@ namespace UnityEngine
             orthographicSize = s.orthographicSize;
             cullingMask = s.cullingMask;
             depth = s.depth;
+            rect = s.rect;
         }
     }
 }

@@ -207,6 +207,10 @@ public class EiObject : MonoBehaviour
 		EIRIAN,	
 		EINOMURE,	
 		YAMINOTICKET_STAGE4,
+		SOUTSOUTSUI,
+		SINWABIYORI,
+		JIGOKUGATANI,
+		IKAREINOYUKEMURI,
 		MAX_COUNT
 	};
 	public EI_INDEX index;

@@ -144,7 +144,7 @@ public class EiSpawnManager : MonoBehaviour {
 
             // Percent roll on 0..100, so weather raises the KANDEN chance from 1% when fine up to
             // 10% in thunder; otherwise the fish becomes SIBIREGAWAKI.
-            float ret = Random.Range(0, 100.0f);
+            float noroiRet = Random.Range(0, 100.0f);
             float changeProb = 1.0f;
             if (GameManager.Instance.GetWeatherManager().GetWeather() == WeatherManager.WEATHER.WEATHER_FINE)
             {
@@ -163,7 +163,7 @@ public class EiSpawnManager : MonoBehaviour {
                 changeProb = 10.0f;
             }
 
-            if (ret <= changeProb)
+            if (noroiRet <= changeProb)
             {
                 changedEi = GameManager.Instance.GetEiPrefabsManager().GetEiPrefabs(EiObject.EI_INDEX.KANDEN);
             }

@@ -13,7 +13,7 @@ public class GameManager : MonoBehaviour {
     private EiSpawnManager eiSpawnManager;
 	private SelectBoatPanel selectBoatPanel;
 	private SelectDryItemPanel selectDryItemPanel;
-    private CookPanel selectCookItemPanel;
+    private SelectCookPanel selectCookItemPanel;
     private UISpawnManager uiSpawnManager;
     private FingerBox fingerBox;
     private DrySpeedGaugeBar drySpeedGaugeBar;
@@ -29,6 +29,9 @@ public class GameManager : MonoBehaviour {
     private MissionPanel missionPanel;
     private BuffIconManager buffIconManager;
     private DriveLabel driveLabel;
+
+    // Stage 0 is the first, easy stage.
+    public enum STAGE { STAGE_EASY = 0 }
 
     private BoatItem.BOAT_ITEM curStage = BoatItem.BOAT_ITEM.STAGE_1;
 
@@ -401,11 +404,11 @@ public class GameManager : MonoBehaviour {
     }
 		
 
-    public void SetCookItemPanel(CookPanel _panel) {
+    public void SetCookItemPanel(SelectCookPanel _panel) {
         selectCookItemPanel = _panel;
     }
 
-    public CookPanel GetCookItemPanel() {
+    public SelectCookPanel GetCookItemPanel() {
         return selectCookItemPanel;
     }
 
@@ -447,6 +450,7 @@ public class GameManager : MonoBehaviour {
             .Start();
 
         Application.runInBackground = true;
+        ZucksAdnetSDKJavaClass = new AndroidJavaClass("jp.zendelix.eiproject.MainActivity");
 
         MissionManager.Instance.CheckMissionComplete();
     }

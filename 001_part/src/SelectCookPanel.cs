@@ -4,6 +4,7 @@ public class SelectCookPanel : SelectPanelBase {
 
     protected override void OnAwake()
     {
+        GameManager.Instance.SetCookItemPanel(this);
         base.OnAwake();
     }
 

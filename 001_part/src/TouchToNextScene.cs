@@ -38,7 +38,7 @@ public class TouchToNextScene : MonoBehaviour {
             return;
         }
 
-
+        Application.LoadLevel("mainScene");
     }
 
 

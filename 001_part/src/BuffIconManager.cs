@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class BuffIconManager : MonoBehaviour {
+
+    void Awake()
+    {
+        GameManager.Instance.SetBuffIconManager(this);
+    }
+}

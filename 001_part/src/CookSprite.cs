@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class CookSprite : MonoBehaviour {
+
+    void Awake()
+    {
+        GameManager.Instance.SetCookSprite(this);
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class DriveLabel : MonoBehaviour {
+
+    void Awake()
+    {
+        GameManager.Instance.SetDriveLabel(this);
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class InGamePanel : MonoBehaviour {
+
+    void Awake()
+    {
+        GameManager.Instance.SetIngamePanel(this);
+    }
+}

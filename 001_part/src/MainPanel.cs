@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class MainPanel : MonoBehaviour {
+
+    void Awake()
+    {
+        GameManager.Instance.SetMainPanel(this);
+    }
+}

@@ -9,12 +9,6 @@ public class BoatStartButton : MonoBehaviour
 
     void OnClick()
     {
-        // With nothing centered, no boat is selected and nothing happens.
-        if (uiCenter.centeredObject == null)
-        {
-            return;
-        }
-
         // The centred boat's stage with no rare tickets, then the item check panel.
         GameManager.Instance.SetStage(uiCenter.centeredObject.GetComponent<BoatItem>().boatIndex, 0);
         GameManager.Instance.GetUiPanelManager().PopupPanel(UiPanelManager.UI_PANEL.START_DRYPANEL);

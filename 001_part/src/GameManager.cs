@@ -450,7 +450,7 @@ public class GameManager : MonoBehaviour {
             .Start();
 
         Application.runInBackground = true;
-        ZucksAdnetSDKJavaClass = new AndroidJavaClass("jp.zendelix.eiproject.MainActivity");
+        ZucksAdnetSDKJavaClass = new AndroidJavaClass("com.game.drying.MainActivity");
 
         MissionManager.Instance.CheckMissionComplete();
     }

@@ -119,12 +119,12 @@ public class TimeManager : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Wall-clock time since the saved start plus warped seconds, so time skips count as elapsed
-	/// time.
+	/// Wall-clock time since the saved start plus warped seconds and the fans' seconds, so time
+	/// skips count as elapsed time.
 	/// </summary>
 	public double GetElapseSecond()
 	{
-		return (System.DateTime.UtcNow - DataManager.Instance.GetStartDryTime()).TotalSeconds + curWarfTime;
+		return (System.DateTime.UtcNow - DataManager.Instance.GetStartDryTime()).TotalSeconds + curWarfTime + GameManager.Instance.GetDryAccelate();
 	}
 	
 	void PrintTimeLabel()

@@ -62,6 +62,8 @@ namespace UnityEngine
             Time.frameCount = frameCount;
             try
             {
+                // What was destroyed between frames (a tap from the start) belongs to the last frame's end.
+                ProcessDestroys();
                 phase = 1;
                 for (int round = 0; round < 10; round++)
                 {

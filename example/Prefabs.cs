@@ -21,10 +21,10 @@
 //   Effects[]         EffectManager's effects in EFFECT_TYPE order; SetEffects(manager) fills its fields.
 //   Backgrounds[]     WeatherManager.backGroundList (fine, cloud, rain, thunder).
 //   FlowText          UISpawnManager.flowTextLabel.
+//   ZukanPage         the collection book's page (CollectPanel.itemPrefab): ZukanPageObject, four CollectItemUI slots.
 //   EiTextureNames    EiTextureManager.textureNameList (index = EI_INDEX; textures at "ei/" + name).
 //   ItemTextureNames  EiTextureManager.itemTextureNameList (COOKITEM value - 1; textures at "item/" + name).
 //   CoinProductIds, CoinAmounts   the coin packs (PurchaseListener.coinProductIds / coinAmounts).
-//   TicketProductIds  the ticket packs (yami_1..3 give 3, 10, 18 tickets).
 //   MinatoGrades()    a fresh copy of the port's grade table (OrenoMinatoPanel.minatoGradeTable).
 //   Panels            every Panel/... prefab by its Resources path (also registered in Resources).
 //   UiLayer           the layer of every UI prefab: the UI camera's cullingMask must include it
@@ -38,6 +38,8 @@
 //   YamiTicketPanel: ticketLeft, ticketRight (carousel of "page 0..2" = 3/10/18 tickets), buyTicket,
 //                    ticketCoin0..ticketCoin2 (coin packs), ticketClose
 //   HelpPanel: helpNext, helpPrev, helpClose           LevelUpPanel: levelClose
+//     (page arrows re-check themselves every 0.2 s, as the game's PageMoveButtonForDragPanel does:
+//      wait 0.3 between taps on different arrows)
 //   MissionPanel: missionClose                         OrenoMinatoPanel: tap the root (point bar), minatoClose
 //   CollectPanel: one menu button per DataManager.COLLECT_TYPE, named after it (HAJIMETE_EI, BASE_EI, ...),
 //                 zukanLeft, zukanRight, zukanBack; pages "page N" with slots slot0..slot3;
@@ -70,11 +72,8 @@ public static class Prefabs
     public static GameObject ZukanPage;
     public static Dictionary<string, GameObject> Panels;
 
-    public static readonly string[] CoinProductIds = {
-        "jp.zendelix.eiproject.coin_1", "jp.zendelix.eiproject.coin_2", "jp.zendelix.eiproject.coin_3" };
+    public static readonly string[] CoinProductIds = { "coin_1", "coin_2", "coin_3" };
     public static readonly int[] CoinAmounts = { 1000, 5000, 12000 };
-    public static readonly string[] TicketProductIds = {
-        "jp.zendelix.eiproject.yami_1", "jp.zendelix.eiproject.yami_2", "jp.zendelix.eiproject.yami_3" };
 
     /// <summary>layer given to the objects Make creates</summary>
     static int layer;
@@ -373,7 +372,7 @@ public static class Prefabs
         ei.eiObject = body;
         ei.index = index;
         ei.eiName = Title(name);
-        ei.eiDesc = "No. " + ((int)index + 1) + ": " + Title(name) + ", a ray dried on the line.";
+        ei.eiDesc = Title(name) + ", a ray dried on the line.";
         ei.eiChangeInfo = new EiChangeInfomation[0];
         ei.mouseOpenName = "mouth_open";
         ei.mouseCloseName = "mouth_close";

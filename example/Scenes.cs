@@ -547,6 +547,11 @@ public static class Scenes
             t.gameObject.SetActive(false);
         }
         shopButton.ticketPanel = checker.ticketPanel;
+
+        // The cook shop closes through the panel checker, which hides the scene's shop panels.
+        UIButtonMessage close = Button("CookClose", cookShop, "Close", 0, -420).AddComponent<UIButtonMessage>();
+        close.target = checkerGo;
+        close.functionName = "AllPanelClear";
     }
 
     /// <summary>

@@ -50,6 +50,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using SmoothMoves;
+using static Scenes;
 
 public static class Prefabs
 {
@@ -74,9 +75,6 @@ public static class Prefabs
 
     public static readonly string[] CoinProductIds = { "coin_1", "coin_2", "coin_3" };
     public static readonly int[] CoinAmounts = { 1000, 5000, 12000 };
-
-    /// <summary>layer given to the objects Make creates</summary>
-    static int layer;
 
     public static void Register()
     {
@@ -117,40 +115,11 @@ public static class Prefabs
 
     // ---------------------------------------------------------------- helpers
 
-    static GameObject Make(string name, GameObject parent, float x = 0, float y = 0)
-    {
-        GameObject go = new GameObject(name);
-        go.layer = layer;
-        if (parent != null)
-        {
-            go.transform.parent = parent.transform;
-        }
-        go.transform.localPosition = new Vector3(x, y, 0);
-        return go;
-    }
-
-    static UILabel Label(string name, GameObject parent, string text, float x = 0, float y = 0)
-    {
-        UILabel label = Make(name, parent, x, y).AddComponent<UILabel>();
-        label.text = text;
-        return label;
-    }
-
     static UITexture Tex(string name, GameObject parent, float x = 0, float y = 0)
     {
         UITexture tex = Make(name, parent, x, y).AddComponent<UITexture>();
         tex.mainTexture = Blank(name);
         return tex;
-    }
-
-    /// <summary>A button: UIButton, UIButtonSound and a child "Label" with its text.</summary>
-    static GameObject Button(string name, GameObject parent, string text, float x = 0, float y = 0)
-    {
-        GameObject go = Make(name, parent, x, y);
-        go.AddComponent<UIButton>();
-        go.AddComponent<UIButtonSound>();
-        Label("Label", go, text);
-        return go;
     }
 
     /// <summary>A button that closes the popup `root` through UiPanelManager.NotifyAndDestroy.</summary>
@@ -173,19 +142,6 @@ public static class Prefabs
         Texture2D tex = new Texture2D(4, 4);
         tex.name = name;
         return tex;
-    }
-
-    static string Title(string enumName)
-    {
-        string[] words = enumName.ToLowerInvariant().Split('_');
-        for (int i = 0; i < words.Length; i++)
-        {
-            if (words[i].Length > 0)
-            {
-                words[i] = char.ToUpperInvariant(words[i][0]) + words[i].Substring(1);
-            }
-        }
-        return string.Join(" ", words);
     }
 
     // ---------------------------------------------------------------- textures
@@ -576,21 +532,6 @@ public static class Prefabs
         CoinPacks("ticketCoin", Make("coinPacks", root, 0, -200));
         CloseButton("ticketClose", root).transform.localPosition = new Vector3(0, -600, 0);
         return root;
-    }
-
-    /// <summary>A page arrow: UIButton with the arrow as child 0.</summary>
-    static GameObject PageButton(string name, GameObject parent, UIDraggablePanel drag, UIGrid grid,
-        PageMoveButtonForDragPanel.DIRECTION dir, float x, float y)
-    {
-        GameObject go = Make(name, parent, x, y);
-        Make("arrow", go).AddComponent<UISprite>().spriteName = dir == PageMoveButtonForDragPanel.DIRECTION.LEFT ? "arrow_left" : "arrow_right";
-        go.AddComponent<UIButton>();
-        go.AddComponent<UIButtonSound>();
-        PageMoveButtonForDragPanel p = go.AddComponent<PageMoveButtonForDragPanel>();
-        p._panel = drag;
-        p._grid = grid;
-        p._direction = dir;
-        return go;
     }
 
     /// <summary>A fresh copy of the port's grade table: grade g needs requirePoint * 10 mission points.</summary>

@@ -30,7 +30,7 @@ public static class Scenes
     /// <summary>Half the screen height in world units: one world unit is one pixel.</summary>
     static float HalfHeight { get { return Screen.height * 0.5f; } }
 
-    static int layer;
+    internal static int layer;
 
     public static void Register()
     {
@@ -41,7 +41,7 @@ public static class Scenes
 
     // ---------------------------------------------------------------- helpers
 
-    static GameObject Make(string name, GameObject parent, float x = 0, float y = 0)
+    internal static GameObject Make(string name, GameObject parent, float x = 0, float y = 0)
     {
         GameObject go = new GameObject(name);
         go.layer = layer;
@@ -53,14 +53,14 @@ public static class Scenes
         return go;
     }
 
-    static UILabel Label(string name, GameObject parent, string text, float x = 0, float y = 0)
+    internal static UILabel Label(string name, GameObject parent, string text, float x = 0, float y = 0)
     {
         UILabel label = Make(name, parent, x, y).AddComponent<UILabel>();
         label.text = text;
         return label;
     }
 
-    static UISprite Sprite(string name, GameObject parent, string spriteName, float x = 0, float y = 0)
+    internal static UISprite Sprite(string name, GameObject parent, string spriteName, float x = 0, float y = 0)
     {
         UISprite sprite = Make(name, parent, x, y).AddComponent<UISprite>();
         sprite.spriteName = spriteName;
@@ -68,7 +68,7 @@ public static class Scenes
     }
 
     /// <summary>An NGUI button (UIButton, UIButtonSound) with a child "Label".</summary>
-    static GameObject Button(string name, GameObject parent, string text, float x = 0, float y = 0)
+    internal static GameObject Button(string name, GameObject parent, string text, float x = 0, float y = 0)
     {
         GameObject go = Make(name, parent, x, y);
         go.AddComponent<UIButton>();
@@ -127,7 +127,7 @@ public static class Scenes
         return clips;
     }
 
-    static string Title(string enumName)
+    internal static string Title(string enumName)
     {
         string[] words = enumName.ToLowerInvariant().Split('_');
         for (int i = 0; i < words.Length; i++)
@@ -174,7 +174,7 @@ public static class Scenes
         return item;
     }
 
-    static GameObject PageButton(string name, GameObject parent, UIDraggablePanel drag, UIGrid grid,
+    internal static GameObject PageButton(string name, GameObject parent, UIDraggablePanel drag, UIGrid grid,
         PageMoveButtonForDragPanel.DIRECTION dir, float x, float y)
     {
         GameObject go = Make(name, parent, x, y);

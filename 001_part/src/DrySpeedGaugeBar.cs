@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The drying gauge, an NGUI slider on the same object. Registering in Awake restores the value
+/// The drying gauge, a slider on the same object. Registering in Awake restores the value
 /// saved with a continued round.
 /// </summary>
 public class DrySpeedGaugeBar : MonoBehaviour {

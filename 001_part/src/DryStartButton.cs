@@ -14,10 +14,7 @@ public class DryStartButton : MonoBehaviour
 
         // The lobby is the active StartPanel; GoToLobby shows it again.
         StartPanel lobby = FindObjectOfType(typeof(StartPanel)) as StartPanel;
-        if (lobby)
-        {
-            lobby.gameObject.SetActive(false);
-        }
+        lobby.gameObject.SetActive(false);
 
         GameManager.Instance.GetUiPanelManager().NotifyAndDestroy(parentPanel);
     }

@@ -5,37 +5,27 @@ using UnityEngine;
 /// </summary>
 public class FlowText : MonoBehaviour {
 
-    public float flowSpeed = 20.0f;
-    public float showTime = 2.0f;
+    float flowSpeed = 20.0f;
+    float showTime = 2.0f;
 
-    UILabel _label;
+    UILabel label;
     float curTime;
 
-    /// <summary>
-    /// The label is fetched on first use, since the text may be set while the object is inactive.
-    /// </summary>
-    UILabel Label
+    void Awake()
     {
-        get
-        {
-            if (_label == null)
-            {
-                _label = GetComponent<UILabel>();
-            }
-            return _label;
-        }
+        label = GetComponent<UILabel>();
     }
 
     public string Text
     {
-        get { return Label.text; }
-        set { Label.text = value; }
+        get { return label.text; }
+        set { label.text = value; }
     }
 
     public Color TextColor
     {
-        get { return Label.color; }
-        set { Label.color = value; }
+        get { return label.color; }
+        set { label.color = value; }
     }
 
     /// <summary>

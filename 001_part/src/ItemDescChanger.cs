@@ -9,7 +9,6 @@ public class ItemDescChanger : MonoBehaviour {
     public UILabel descLabel;
     public UILabel costLabel;
     public UILabel countLabel;
-    public string countFormat = "x{0}";
 
     public void ChangeItemLabel(string name, string desc, int cost)
     {
@@ -21,6 +20,6 @@ public class ItemDescChanger : MonoBehaviour {
     public void ChangeItemLabel(string name, string desc, int cost, int count)
     {
         ChangeItemLabel(name, desc, cost);
-        countLabel.text = string.Format(countFormat, count);
+        countLabel.text = string.Format("x{0}", count);
     }
 }

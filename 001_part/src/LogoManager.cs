@@ -23,10 +23,6 @@ public class LogoManager : MonoBehaviour {
         {
             logoList[i].SetActive(i == 0);
         }
-        if (logoList.Length == 0)
-        {
-            EndLogo();
-        }
 	}
 	
 	/// <summary>
@@ -54,7 +50,7 @@ public class LogoManager : MonoBehaviour {
 	}
 
     /// <summary>
-    /// Ends the logos at once and shows the title; once the title is up it does nothing.
+    /// Ends the logos at once and shows the title.
     /// </summary>
     public void Skip()
     {
@@ -63,10 +59,6 @@ public class LogoManager : MonoBehaviour {
 
     void EndLogo()
     {
-        if (bLogoEnd)
-        {
-            return;
-        }
         bLogoEnd = true;
         logoPanel.SetActive(false);
         titlePanel.SetActive(true);

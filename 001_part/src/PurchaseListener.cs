@@ -40,11 +40,6 @@ public class PurchaseListener : MonoBehaviour
         else
         {
             int index = System.Array.IndexOf(coinProductIds, productId);
-            if (index < 0)
-            {
-                Debug.LogError("unknown product : " + productId);
-                return;
-            }
             DataManager.Instance.AddCoin(coinAmounts[index]);
             GameObject popup = panelManager.PopupPanel(UiPanelManager.UI_PANEL.POPUP_MESSAGE);
             popup.GetComponent<PopupMessagePanel>().PopupMessage(PopupMessagePanel.SYSTEM_POPUP.SYSTEM_BUYSUCCESS, null);
@@ -68,13 +63,13 @@ public class PurchaseListener : MonoBehaviour
     /// </summary>
     int GetTicketCount(string productId)
     {
-        switch (productId)
+        switch (productId.Substring(productId.LastIndexOf('.') + 1))
         {
-            case "jp.zendelix.eiproject.yami_1":
+            case "yami_1":
                 return GetTicketCount(TicketItem.TICKET_INDEX.TICKET_3);
-            case "jp.zendelix.eiproject.yami_2":
+            case "yami_2":
                 return GetTicketCount(TicketItem.TICKET_INDEX.TICKET_10);
-            case "jp.zendelix.eiproject.yami_3":
+            case "yami_3":
                 return GetTicketCount(TicketItem.TICKET_INDEX.TICKET_18);
         }
         return 0;

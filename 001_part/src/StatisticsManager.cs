@@ -3,7 +3,7 @@ using System;
 
 /// <summary>
 /// Singleton that counts plays, catches and other statistics the missions read, and persists each
-/// count with Easy Save 2; it survives scene loads so one instance keeps the counts for the whole
+/// count under its own tag; it survives scene loads so one instance keeps the counts for the whole
 /// session.
 /// </summary>
 public class StatisticsManager : MonoBehaviour {
@@ -38,7 +38,7 @@ public class StatisticsManager : MonoBehaviour {
     private int maxContinuePlayDayCount;
 
     /// <summary>
-    /// Builds an Easy Save tag path inside the one statistics file, e.g. "total_play_count" gives
+    /// Builds a save tag path inside the one statistics file, e.g. "total_play_count" gives
     /// "statistics.ei?tag=total_play_count".
     /// </summary>
     public string MakeFileTag(string _tag) {
@@ -99,15 +99,15 @@ public class StatisticsManager : MonoBehaviour {
     /// <summary>
     /// Runs once per launch. The first launch on a new local day sets the daily flag; a launch the
     /// day after the last one adds a day to the run, a later one starts the run again at 1. The
-    /// longest run is kept. A clock set back before the last launch changes nothing.
+    /// longest run is kept.
     /// </summary>
     private void CheckDailyPlay() {
         DateTime today = DateTime.Now.Date;
-        if (today.Ticks <= lastPlayDate) {
+        if (today.Ticks == lastPlayDate) {
             return;
         }
 
-        if (lastPlayDate != 0 && today.AddDays(-1).Ticks == lastPlayDate) {
+        if (today.AddDays(-1).Ticks == lastPlayDate) {
             continuePlayDayCount++;
         } else {
             continuePlayDayCount = 1;

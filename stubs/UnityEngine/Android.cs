@@ -4,7 +4,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public class AndroidJavaObject : IDisposable
+    public class AndroidJavaObject
     {
         internal readonly string className;
 
@@ -29,20 +29,8 @@ namespace UnityEngine
             }
         }
 
-        public T Call<T>(string methodName, params object[] args)
-        {
-            Call(methodName, args);
-            return Make<T>(className + "." + methodName + "()");
-        }
-
         public void CallStatic(string methodName, params object[] args) =>
             Console.WriteLine("Android: " + className + "." + methodName + "(" + Args(args) + ")");
-
-        public T CallStatic<T>(string methodName, params object[] args)
-        {
-            CallStatic(methodName, args);
-            return Make<T>(className + "." + methodName + "()");
-        }
 
         /// <summary>A Java object field gives a new AndroidJavaObject; other types their default.</summary>
         public T GetStatic<T>(string fieldName) => Make<T>(className + "." + fieldName);
@@ -55,8 +43,6 @@ namespace UnityEngine
         }
 
         AndroidJavaObject(string name, bool quiet) { className = name; }
-
-        public void Dispose() { }
     }
 
     public class AndroidJavaClass : AndroidJavaObject

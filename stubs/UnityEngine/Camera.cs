@@ -9,7 +9,6 @@ namespace UnityEngine
         public bool orthographic { get; set; } = true;
         public float orthographicSize { get; set; } = 5f;
         public int cullingMask { get; set; } = -1;
-        public float depth { get; set; }
         /// <summary>Normalized viewport on the screen; the mapping below goes through it.</summary>
         public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
 
@@ -68,7 +67,6 @@ namespace UnityEngine
             orthographic = s.orthographic;
             orthographicSize = s.orthographicSize;
             cullingMask = s.cullingMask;
-            depth = s.depth;
             rect = s.rect;
         }
     }

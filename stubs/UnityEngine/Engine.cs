@@ -59,7 +59,6 @@ namespace UnityEngine
             frameCount++;
             Time.deltaTime = deltaTime;
             Time.time += deltaTime;
-            Time.frameCount = frameCount;
             try
             {
                 // What was destroyed between frames (a tap from the start) belongs to the last frame's end.
@@ -124,7 +123,6 @@ namespace UnityEngine
             frameCount = 0;
             Time.time = 0;
             Time.deltaTime = 0;
-            Time.frameCount = 0;
             Resources.Clear();
             Input.Clear();
             Physics.Clear();
@@ -207,7 +205,7 @@ namespace UnityEngine
             var m = Messages.Find(mb.GetType(), message, false);
             if (m == null) return;
             var r = Invoke(mb, m, null);
-            if (r is IEnumerator e && Object.Alive(mb)) StartCoroutine(mb, e, message);
+            if (r is IEnumerator e && Object.Alive(mb)) StartCoroutine(mb, e);
         }
 
         internal static void Send(GameObject go, string message, object arg, bool withArg)
@@ -219,7 +217,7 @@ namespace UnityEngine
                 var m = Messages.Find(mb.GetType(), message, withArg, arg);
                 if (m == null) continue;
                 var r = Invoke(mb, m, arg);
-                if (r is IEnumerator e && Object.Alive(mb)) StartCoroutine(mb, e, message);
+                if (r is IEnumerator e && Object.Alive(mb)) StartCoroutine(mb, e);
             }
         }
 
@@ -268,7 +266,7 @@ namespace UnityEngine
                 if (c is MonoBehaviour mb)
                 {
                     RefreshOne(mb);
-                    if (!active) StopCoroutines(mb, null);
+                    if (!active) StopCoroutines(mb);
                 }
             foreach (var child in go.transform.children.ToArray())
                 Refresh(child.gameObject);
@@ -336,7 +334,7 @@ namespace UnityEngine
                 Call(mb, "OnDisable");
             }
             if (mb.awoken) Call(mb, "OnDestroy");
-            StopCoroutines(mb, null);
+            StopCoroutines(mb);
         }
 
         static void DestroyTree(GameObject go)
@@ -352,7 +350,7 @@ namespace UnityEngine
 
         // ---- coroutines ----
 
-        internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine, string name)
+        internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine)
         {
             if (routine == null) return null;
             if (!Object.Alive(mb) || mb.gameObject.isAsset || !mb.gameObject.activeInHierarchy)
@@ -360,17 +358,17 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + (Object.Alive(mb) ? mb.name : "null") + "' is inactive!");
                 return null;
             }
-            var co = new Coroutine { owner = mb, methodName = name };
+            var co = new Coroutine { owner = mb };
             co.stack.Push(routine);
             coroutines.Add(co);
             Advance(co);
             return co;
         }
 
-        internal static void StopCoroutines(MonoBehaviour mb, string name)
+        internal static void StopCoroutines(MonoBehaviour mb)
         {
             foreach (var co in coroutines)
-                if (co.owner == (object)mb && (name == null || co.methodName == name)) co.done = true;
+                if (co.owner == (object)mb) co.done = true;
         }
 
         static bool Ready(Coroutine co)
@@ -413,17 +411,11 @@ namespace UnityEngine
 
         /// <summary>Seconds since the start (the sum of the frames).</summary>
         public static float time { get; internal set; }
-
-        public static int frameCount { get; internal set; }
     }
 
     public enum RuntimePlatform
     {
         OSXEditor = 0,
-        OSXPlayer = 1,
-        WindowsPlayer = 2,
-        WindowsEditor = 7,
-        IPhonePlayer = 8,
         Android = 11,
     }
 
@@ -436,8 +428,6 @@ namespace UnityEngine
 
         /// <summary>Loads the scene at the end of the frame (of the next frame when called between frames).</summary>
         public static void LoadLevel(string name) => Engine.pendingLoad = name;
-
-        public static string loadedLevelName => Engine.CurrentScene;
 
         /// <summary>No browser here: prints the address.</summary>
         public static void OpenURL(string url) => Console.WriteLine("OpenURL: " + url);
@@ -452,10 +442,8 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Console.WriteLine(message ?? "Null");
-        public static void LogWarning(object message) => Console.WriteLine("Warning: " + (message ?? "Null"));
         public static void LogError(object message) => Console.WriteLine("Error: " + (message ?? "Null"));
         public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
     }
 
     /// <summary>Assets by path, registered by the scene code.</summary>

@@ -16,8 +16,6 @@ namespace UnityEngine
         /// <summary>The object's layer (0-31).</summary>
         public int layer;
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name)
         {
             this.name = name;
@@ -89,14 +87,6 @@ namespace UnityEngine
             return null;
         }
 
-        public T[] GetComponents<T>()
-        {
-            var list = new List<T>();
-            foreach (var c in components)
-                if (Alive(c) && c is T t) list.Add(t);
-            return list.ToArray();
-        }
-
         /// <summary>First component of that type on this object or its children, active objects only.</summary>
         public T GetComponentInChildren<T>() => (T)(object)GetComponentInChildren(typeof(T));
 
@@ -113,8 +103,6 @@ namespace UnityEngine
             }
             return null;
         }
-
-        public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
 
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
@@ -178,13 +166,7 @@ namespace UnityEngine
         public string tag { get => _gameObject.tag; set => _gameObject.tag = value; }
 
         public T GetComponent<T>() => _gameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => _gameObject.GetComponent(type);
-        public T[] GetComponents<T>() => _gameObject.GetComponents<T>();
-        public T GetComponentInChildren<T>() => _gameObject.GetComponentInChildren<T>();
-        public T[] GetComponentsInChildren<T>() => _gameObject.GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive) => _gameObject.GetComponentsInChildren<T>(includeInactive);
-        public void SendMessage(string methodName) => _gameObject.SendMessage(methodName);
-        public void SendMessage(string methodName, object value) => _gameObject.SendMessage(methodName, value);
 
         /// <summary>Copies the engine-held state of a built-in component for Instantiate.</summary>
         internal virtual void CopyEngineState(Component src, Func<Object, Object> remap) { }

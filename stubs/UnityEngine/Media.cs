@@ -13,10 +13,7 @@ namespace UnityEngine
 
     public enum TextureFormat
     {
-        Alpha8 = 1,
-        ARGB4444 = 2,
         RGB24 = 3,
-        RGBA32 = 4,
         ARGB32 = 5,
     }
 
@@ -25,39 +22,16 @@ namespace UnityEngine
     {
         internal Color[] pixels;
 
-        public TextureFormat format { get; private set; }
-
         public Texture2D(int width, int height) : this(width, height, TextureFormat.ARGB32, true) { }
 
         public Texture2D(int width, int height, TextureFormat format, bool mipmap)
         {
             this.width = Math.Max(0, width);
             this.height = Math.Max(0, height);
-            this.format = format;
             pixels = new Color[this.width * this.height];
         }
 
         public Color[] GetPixels() => (Color[])pixels.Clone();
-
-        public Color GetPixel(int x, int y)
-        {
-            x = Mathf.Clamp(x, 0, width - 1);
-            y = Mathf.Clamp(y, 0, height - 1);
-            return pixels[y * width + x];
-        }
-
-        public void SetPixels(Color[] colors)
-        {
-            if (colors == null || colors.Length != pixels.Length)
-                throw new ArgumentException("SetPixels: the array must hold width*height colours.");
-            Array.Copy(colors, pixels, pixels.Length);
-        }
-
-        public void SetPixel(int x, int y, Color color)
-        {
-            if (x < 0 || y < 0 || x >= width || y >= height) return;
-            pixels[y * width + x] = color;
-        }
 
         public void Apply() { }
 
@@ -146,8 +120,6 @@ namespace UnityEngine
             Console.WriteLine("Sound: " + gameObject.name + " plays once " + Name(clip));
         }
 
-        public void PlayOneShot(AudioClip clip, float volumeScale) => PlayOneShot(clip);
-
         internal override void CopyEngineState(Component src, Func<Object, Object> remap)
         {
             base.CopyEngineState(src, remap);
@@ -199,17 +171,9 @@ namespace UnityEngine
             return true;
         }
 
-        public bool Play() => states.Count > 0 && Play(states[0].name);
-
         public void Stop()
         {
             foreach (var s in states) { s.enabled = false; s.time = 0; }
-        }
-
-        public void Stop(string name)
-        {
-            var s = this[name];
-            if (s != null) { s.enabled = false; s.time = 0; }
         }
 
         public bool IsPlaying(string name)
@@ -217,8 +181,6 @@ namespace UnityEngine
             var s = this[name];
             return s != null && s.enabled && s.time >= 0 && s.time <= s.length;
         }
-
-        public bool isPlaying => states.Exists(s => IsPlaying(s.name));
 
         internal void Advance(float dt)
         {

@@ -16,9 +16,9 @@ namespace UnityEngine
         internal bool onEnabled;
         internal bool started;
 
-        public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine, null);
+        public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
 
-        /// <summary>Starts the named coroutine method (public or private); StopCoroutine(name) can stop it.</summary>
+        /// <summary>Starts the named coroutine method (public or private).</summary>
         public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
 
         public Coroutine StartCoroutine(string methodName, object value)
@@ -33,14 +33,8 @@ namespace UnityEngine
             IEnumerator routine;
             try { routine = (IEnumerator)m.Invoke(this, args); }
             catch (TargetInvocationException e) { Engine.LogException(e.InnerException); return null; }
-            return Engine.StartCoroutine(this, routine, methodName);
+            return Engine.StartCoroutine(this, routine);
         }
-
-        public void StopCoroutine(string methodName) => Engine.StopCoroutines(this, methodName);
-
-        public void StopAllCoroutines() => Engine.StopCoroutines(this, null);
-
-        public static void print(object message) => Debug.Log(message);
     }
 
     public class YieldInstruction { }
@@ -52,7 +46,6 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
-        internal string methodName;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal object waitFor;
         internal int yieldFrame;
@@ -101,7 +94,5 @@ namespace UnityEngine
                 if (m.GetParameters().Length == 1) return m;
             return null;
         }
-
-        internal static bool Has(Type type, string name) => All(type, name).Length > 0;
     }
 }

@@ -16,8 +16,6 @@ namespace UnityEngine
 
         public virtual string name { get => _name; set => _name = value; }
 
-        public int GetInstanceID() => id;
-
         internal static bool Alive(Object o) => (object)o != null && !o.destroyed;
 
         public static implicit operator bool(Object o) => Alive(o);
@@ -96,9 +94,6 @@ namespace UnityEngine
     /// <summary>Marks a private field as serialized (copied by Instantiate).</summary>
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class SerializeField : Attribute { }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class HideInInspector : Attribute { }
 
     /// <summary>
     /// Instantiate: the hierarchy is rebuilt with components made by their constructors, then the

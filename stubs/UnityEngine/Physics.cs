@@ -32,21 +32,6 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>A box, taken as axis-aligned in the world.</summary>
-    public class BoxCollider : Collider
-    {
-        public Vector3 size { get; set; } = Vector3.one;
-        public Vector3 center { get; set; }
-
-        internal override void CopyEngineState(Component src, Func<Object, Object> remap)
-        {
-            base.CopyEngineState(src, remap);
-            var s = (BoxCollider)src;
-            size = s.size;
-            center = s.center;
-        }
-    }
-
     public class Rigidbody : Component
     {
         public bool isKinematic { get; set; }
@@ -57,7 +42,6 @@ namespace UnityEngine
     public struct JointSpring
     {
         public float spring;
-        public float damper;
         public float targetPosition;
     }
 
@@ -77,14 +61,12 @@ namespace UnityEngine
     public class HingeJoint : Joint
     {
         public JointSpring spring { get; set; }
-        public bool useSpring { get; set; }
 
         internal override void CopyEngineState(Component src, Func<Object, Object> remap)
         {
             base.CopyEngineState(src, remap);
             var s = (HingeJoint)src;
             spring = s.spring;
-            useSpring = s.useSpring;
         }
     }
 
@@ -95,14 +77,13 @@ namespace UnityEngine
 
         internal static void Clear() => touching.Clear();
 
-        /// <summary>Pairs of enabled colliders on active scene objects, one a trigger, that start to
+        /// <summary>Pairs of enabled sphere colliders on active scene objects, one a trigger, that start to
         /// overlap send OnTriggerEnter(other) to both objects.</summary>
         internal static void CheckTriggers()
         {
-            var cols = new List<Collider>();
+            var cols = new List<SphereCollider>();
             foreach (var c in Engine.allComponents.ToArray())
-                if (c is Collider col && Object.Alive(col) && col.enabled && !col.gameObject.isAsset && col.gameObject.activeInHierarchy
-                    && (col is SphereCollider || col is BoxCollider))
+                if (c is SphereCollider col && Object.Alive(col) && col.enabled && !col.gameObject.isAsset && col.gameObject.activeInHierarchy)
                     cols.Add(col);
             var now = new HashSet<(int, int)>();
             var enter = new List<(Collider, Collider)>();
@@ -141,35 +122,10 @@ namespace UnityEngine
             return Math.Max(Math.Abs(s.x), Math.Max(Math.Abs(s.y), Math.Abs(s.z)));
         }
 
-        static void Box(BoxCollider b, out Vector3 min, out Vector3 max)
+        static bool Overlap(SphereCollider sa, SphereCollider sb)
         {
-            var c = b.transform.TransformPoint(b.center);
-            var s = b.transform.lossyScale;
-            var h = new Vector3(Math.Abs(b.size.x * s.x), Math.Abs(b.size.y * s.y), Math.Abs(b.size.z * s.z)) * 0.5f;
-            min = c - h;
-            max = c + h;
-        }
-
-        static bool Overlap(Collider a, Collider b)
-        {
-            if (a is SphereCollider sa && b is SphereCollider sb)
-            {
-                float r = sa.radius * MaxScale(sa.transform) + sb.radius * MaxScale(sb.transform);
-                return (sa.transform.TransformPoint(sa.center) - sb.transform.TransformPoint(sb.center)).sqrMagnitude <= r * r;
-            }
-            if (a is BoxCollider ba && b is BoxCollider bb)
-            {
-                Box(ba, out var amin, out var amax);
-                Box(bb, out var bmin, out var bmax);
-                return amin.x <= bmax.x && amax.x >= bmin.x && amin.y <= bmax.y && amax.y >= bmin.y && amin.z <= bmax.z && amax.z >= bmin.z;
-            }
-            var s = a as SphereCollider ?? (SphereCollider)b;
-            var box = a as BoxCollider ?? (BoxCollider)b;
-            Box(box, out var min, out var max);
-            var p = s.transform.TransformPoint(s.center);
-            float rad = s.radius * MaxScale(s.transform);
-            var q = new Vector3(Mathf.Clamp(p.x, min.x, max.x), Mathf.Clamp(p.y, min.y, max.y), Mathf.Clamp(p.z, min.z, max.z));
-            return (p - q).sqrMagnitude <= rad * rad;
+            float r = sa.radius * MaxScale(sa.transform) + sb.radius * MaxScale(sb.transform);
+            return (sa.transform.TransformPoint(sa.center) - sb.transform.TransformPoint(sb.center)).sqrMagnitude <= r * r;
         }
     }
 }

@@ -19,11 +19,7 @@ namespace UnityEngine
         public Quaternion localRotation { get => lr; set => lr = value; }
         public Vector3 localScale { get => ls; set => ls = value; }
 
-        public Vector3 localEulerAngles
-        {
-            get => lr.eulerAngles;
-            set => lr = Quaternion.Euler(value);
-        }
+        public Vector3 localEulerAngles => lr.eulerAngles;
 
         public Vector3 position
         {
@@ -35,12 +31,6 @@ namespace UnityEngine
         {
             get => _parent == null ? lr : _parent.rotation * lr;
             set => lr = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value;
-        }
-
-        public Vector3 eulerAngles
-        {
-            get => rotation.eulerAngles;
-            set => rotation = Quaternion.Euler(value);
         }
 
         public Vector3 lossyScale => _parent == null ? ls : Vector3.Scale(_parent.lossyScale, ls);

@@ -7,21 +7,17 @@ using System.Threading.Tasks;
 namespace UnityEngine
 {
     /// <summary>Starts a GET at once; a coroutine that yields it resumes when it is done.</summary>
-    public sealed class WWW : IDisposable
+    public sealed class WWW
     {
         static readonly HttpClient client = new HttpClient(new HttpClientHandler { UseProxy = true }) { Timeout = TimeSpan.FromSeconds(30) };
 
         readonly Task task;
         volatile bool done;
         string _error;
-        byte[] _bytes = new byte[0];
         Dictionary<string, string> _headers = new Dictionary<string, string>();
-
-        public string url { get; }
 
         public WWW(string url)
         {
-            this.url = url;
             task = Task.Run(() => Fetch(url));
         }
 
@@ -34,9 +30,7 @@ namespace UnityEngine
                 headers["STATUS"] = "HTTP/" + resp.Version + " " + (int)resp.StatusCode + " " + resp.ReasonPhrase;
                 foreach (var h in resp.Headers) headers[h.Key.ToUpperInvariant()] = string.Join(", ", h.Value);
                 foreach (var h in resp.Content.Headers) headers[h.Key.ToUpperInvariant()] = string.Join(", ", h.Value);
-                var body = await resp.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
                 _headers = headers;
-                _bytes = body;
                 if (!resp.IsSuccessStatusCode) _error = (int)resp.StatusCode + " " + resp.ReasonPhrase;
             }
             catch (Exception e)
@@ -56,11 +50,5 @@ namespace UnityEngine
 
         /// <summary>Response headers, keys in upper case (and STATUS).</summary>
         public Dictionary<string, string> responseHeaders => done ? _headers : new Dictionary<string, string>();
-
-        public byte[] bytes => done ? _bytes : new byte[0];
-
-        public string text => System.Text.Encoding.UTF8.GetString(bytes);
-
-        public void Dispose() { }
     }
 }

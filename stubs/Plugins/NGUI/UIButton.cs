@@ -41,8 +41,6 @@ public class UIImageButton : MonoBehaviour
 /// <summary>Plays a sound on click in NGUI; the sound is not rebuilt, only enabled matters.</summary>
 public class UIButtonSound : MonoBehaviour
 {
-	public AudioClip audioClip;
-	public float volume = 1f;
 }
 
 /// <summary>

@@ -54,12 +54,6 @@ public class UIInput : MonoBehaviour
 	public static UIInput current;
 
 	public UILabel label;
-
-	public string text
-	{
-		get { return label != null ? label.text : ""; }
-		set { if (label != null) label.text = value; }
-	}
 }
 
 /// <summary>A slider or gauge: sliderValue kept in [0, 1].</summary>

@@ -17,9 +17,6 @@ public class UIWidget : MonoBehaviour
 		get { return mColor.a; }
 		set { Color c = mColor; c.a = value; mColor = c; }
 	}
-
-	/// <summary>Sizes the widget to its content; the base does nothing.</summary>
-	public virtual void MakePixelPerfect() { }
 }
 
 /// <summary>A text widget.</summary>
@@ -58,7 +55,7 @@ public class UITexture : UIWidget
 	}
 
 	/// <summary>As NGUI: the local scale becomes the texture's size in pixels (z 1).</summary>
-	public override void MakePixelPerfect()
+	public void MakePixelPerfect()
 	{
 		if (mTexture != null)
 		{

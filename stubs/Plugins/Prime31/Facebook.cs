@@ -5,9 +5,6 @@ using UnityEngine;
 
 public enum FacebookSessionDefaultAudience
 {
-	None,
-	OnlyMe,
-	Friends,
 	Everyone,
 }
 

@@ -8,8 +8,6 @@ namespace SmoothMoves
 	/// <summary>What a bone collider's trigger reports.</summary>
 	public class ColliderTriggerEvent
 	{
-		/// <summary>The bone object whose collider was touched.</summary>
-		public string boneName;
 		/// <summary>The collider that entered it.</summary>
 		public Collider otherCollider;
 	}
@@ -173,11 +171,10 @@ namespace SmoothMoves
 			}
 		}
 
-		internal void RaiseTrigger(GameObject bone, Collider other)
+		internal void RaiseTrigger(Collider other)
 		{
 			if (mTriggerDelegate == null) return;
 			ColliderTriggerEvent e = new ColliderTriggerEvent();
-			e.boneName = bone.name;
 			e.otherCollider = other;
 			mTriggerDelegate(e);
 		}
@@ -190,7 +187,7 @@ namespace SmoothMoves
 
 		void OnTriggerEnter(Collider other)
 		{
-			if (boneAnimation != null) boneAnimation.RaiseTrigger(gameObject, other);
+			if (boneAnimation != null) boneAnimation.RaiseTrigger(other);
 		}
 	}
 }

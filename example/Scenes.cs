@@ -10,7 +10,7 @@
 //           ticket1..ticket12, YamiStart, CollectButton, MissionButton, MinatoButton, HelpButton,
 //           ChangeBGButton, WebLinkButton, ShopButton (ticket shop; the cook shop while drying)
 //   drying: CollectPipe, AutoCollectButton (press/release to hold), CameraButton,
-//           FanLeft, FanRight, BuyFan; cook shop: CookLeft, CookRight, BuyCook
+//           FanLeft, FanRight, BuyFan; cook shop: CookLeft, CookRight, BuyCook, CookClose
 //   rays (one world unit is one pixel): line 1 at screen y = 0.78 H (1496 on 1080x1920), line 2
 //   at 0.63 H (1208); x = W/2 -+ 0.067 H (412, 668) on the first stage, W/2 - 0.1 H, W/2,
 //   W/2 + 0.1 H (348, 540, 732) on the others. To collect a changed one: touch X Y, move X

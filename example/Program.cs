@@ -260,16 +260,11 @@ public static class Player
         return true;
     }
 
-    /// <summary>A disabled NGUI button or a disabled collider takes no click.</summary>
+    /// <summary>A disabled NGUI button (UIImageButton is one too) or a disabled collider takes no click.</summary>
     static bool Clickable(GameObject target)
     {
         UIButton button = target.GetComponent<UIButton>();
         if (button != null && !button.isEnabled)
-        {
-            return false;
-        }
-        UIImageButton imageButton = target.GetComponent<UIImageButton>();
-        if (imageButton != null && !imageButton.isEnabled)
         {
             return false;
         }

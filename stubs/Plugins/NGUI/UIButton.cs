@@ -22,20 +22,8 @@ public class UIButton : MonoBehaviour
 }
 
 /// <summary>A button drawn with sprites; isEnabled as UIButton.</summary>
-public class UIImageButton : MonoBehaviour
+public class UIImageButton : UIButton
 {
-	[SerializeField] bool mEnabled = true;
-
-	public bool isEnabled
-	{
-		get { return mEnabled; }
-		set
-		{
-			mEnabled = value;
-			Collider col = GetComponent<Collider>();
-			if (col != null) col.enabled = value;
-		}
-	}
 }
 
 /// <summary>Plays a sound on click in NGUI; the sound is not rebuilt, only enabled matters.</summary>

@@ -58,35 +58,18 @@ public class PurchaseListener : MonoBehaviour
     }
 
     /// <summary>
-    /// The ticket products, as BuyTicketItem buys them for each TICKET_INDEX; 0 for any other
-    /// product.
+    /// The ticket products, as BuyTicketItem buys them for each TICKET_INDEX (TICKET_3, TICKET_10,
+    /// TICKET_18); 0 for any other product.
     /// </summary>
     int GetTicketCount(string productId)
     {
         switch (productId.Substring(productId.LastIndexOf('.') + 1))
         {
             case "yami_1":
-                return GetTicketCount(TicketItem.TICKET_INDEX.TICKET_3);
-            case "yami_2":
-                return GetTicketCount(TicketItem.TICKET_INDEX.TICKET_10);
-            case "yami_3":
-                return GetTicketCount(TicketItem.TICKET_INDEX.TICKET_18);
-        }
-        return 0;
-    }
-
-    /// <summary>
-    /// The count each tier's name gives.
-    /// </summary>
-    int GetTicketCount(TicketItem.TICKET_INDEX ticketIndex)
-    {
-        switch (ticketIndex)
-        {
-            case TicketItem.TICKET_INDEX.TICKET_3:
                 return 3;
-            case TicketItem.TICKET_INDEX.TICKET_10:
+            case "yami_2":
                 return 10;
-            case TicketItem.TICKET_INDEX.TICKET_18:
+            case "yami_3":
                 return 18;
         }
         return 0;

@@ -8,7 +8,7 @@
 //   Ei[]              one ray prefab per EiObject.EI_INDEX value, in enum order (EiPrefabsManager.eiPrefabs);
 //                     Ei[(int)i] is the ray i. Each: EiObject on the root (Rigidbody, HingeJoint),
 //                     child "body" (BoneAnimation, clips "breath" and "rebound") with "Root/Bone"
-//                     (SphereCollider trigger, radius 80) and bones "mouth", "ageing".
+//                     (SphereCollider trigger, radius 50) and bones "mouth", "ageing".
 //   ChangeGroups      the change tables: ChangeGroups[g][0] is the raw ray that ages; its
 //                     eiChangeInfo changes it into ChangeGroups[g][1] (the default) or one of the
 //                     others (odds by weather and by the stage's cook items). Dried forms do not change.
@@ -46,7 +46,8 @@
 //                 the detail ("detail") is hidden by zukanBack
 //   ResultPanel: rows eiItem0.., resultBack
 //   StartDryPanel: dryStart, dryCancel
-//   ScreenShotPanel_default: next, shotClose; share panel: facebook, twitter, album, comment, upload, shareClose
+//   ScreenShotPanel_default: next, shotClose; share panel: facebook, twitter, album, comment (type into it),
+//                            upload, shareClose
 using System.Collections.Generic;
 using UnityEngine;
 using SmoothMoves;
@@ -319,7 +320,7 @@ public static class Prefabs
         GameObject boneRoot = Make("Root", body);
         GameObject boneBone = Make("Bone", boneRoot);
         SphereCollider col = boneBone.AddComponent<SphereCollider>();
-        col.radius = 80;
+        col.radius = 50;
         col.isTrigger = true;
         Make("mouth", boneRoot);
         Make("ageing", boneRoot);

@@ -118,6 +118,25 @@ public static class Player
                     Frame();
                     return;
                 }
+            case "type":
+                {
+                    // As the keyboard does: the text goes into the input's label, then the input
+                    // submits with UIInput.current set to it.
+                    string[] parts = rest.Split((char[])null, 2, StringSplitOptions.RemoveEmptyEntries);
+                    GameObject target = parts.Length == 2 ? FindActive(parts[0]) : null;
+                    UIInput input = target != null ? target.GetComponent<UIInput>() : null;
+                    if (input == null)
+                    {
+                        o.WriteLine("usage: type NAME TEXT (NAME an active input)");
+                        return;
+                    }
+                    input.label.text = parts[1];
+                    UIInput.current = input;
+                    target.SendMessage("OnSubmit");
+                    UIInput.current = null;
+                    Frame();
+                    return;
+                }
             case "touch":
             case "move":
                 {

@@ -7,14 +7,16 @@
 //           the main scene), MoreAppsButton (after the animation), OsusumeButton
 //   lobby:  BoatLeft, BoatRight (carousel pages), BoatStart (start drying the centred boat),
 //           DarkButton (dark mode), YamiNext, TicketPopup (next ticket count), TicketCountButton,
-//           ticket1..ticket12, YamiStart, CollectButton, MissionButton, MinatoButton, HelpButton,
-//           ChangeBGButton, WebLinkButton, ShopButton (ticket shop; the cook shop while drying)
+//           ticket1..ticket12 (picks that count), YamiStart, CollectButton, MissionButton,
+//           MinatoButton, HelpButton, ChangeBGButton, WebLinkButton, ShopButton (ticket shop; the
+//           cook shop while drying)
 //   drying: CollectPipe, AutoCollectButton (press/release to hold), CameraButton,
 //           FanLeft, FanRight, BuyFan; cook shop: CookLeft, CookRight, BuyCook, CookClose
 //   rays (one world unit is one pixel): line 1 at screen y = 0.78 H (1496 on 1080x1920), line 2
-//   at 0.63 H (1208); x = W/2 -+ 0.067 H (412, 668) on the first stage, W/2 - 0.1 H, W/2,
-//   W/2 + 0.1 H (348, 540, 732) on the others. To collect a changed one: touch X Y, move X
-//   Y-200, wait 0.5, lift. Flies fly to a ray; touch one three times (touch/lift) to swat it.
+//   at 0.63 H (1208); x = W/2 -+ 0.067 H (412, 668) on the first stage; on the others six a
+//   line, 0.057 H apart from W/2 - 0.143 H (266, 375, 485, 595, 705, 814). To collect a changed
+//   one: touch X Y, move X Y-200, wait 0.5, lift. Flies fly to a ray; touch one three times
+//   (touch/lift) to swat it.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -398,8 +400,9 @@ public static class Scenes
                 table.appearEi[k].prefab = Prefabs.Ei[(int)raw[k]];
                 table.appearEi[k].AppearProbablityTable = new float[] { 1 };
             }
-            // Two lines, as the continue data is laid out (ContinueManager saves two-line rounds).
-            table.eiCount = s == 0 ? 2 : 3;
+            // Two lines, as the continue data is laid out (ContinueManager saves two-line rounds);
+            // the dark-mode stages (all but the first) hang 12, the most tickets the popup offers.
+            table.eiCount = s == 0 ? 2 : 6;
             table.bDoubleLine = true;
             table.rareEiPrefab = Prefabs.Ei[(int)Prefabs.StageRareEi[s]];
             spawn.stageInfomation[s] = table;
@@ -633,6 +636,7 @@ public static class Scenes
         }
         list.SetActive(false);
         selectCount.dragPanel = list;
+        selectCount.ticketPopup = popupBox;
         GameObject yamiCount = Make("YamiCount", yami2, 150, -40);
         yamiCount.AddComponent<UISprite>().spriteName = "ui_yami_ticket_count_black";
         yamiCount.AddComponent<YamiCountSprite>();

@@ -1,11 +1,13 @@
 using UnityEngine;
 
 /// <summary>
-/// Toggles the count drop-down and holds the count last picked through TicketCountItem.
+/// Toggles the count drop-down and holds the count last picked through TicketCountItem, which
+/// also becomes the popup list's selection that YamiStartButton starts with.
 /// </summary>
 public class SelectTicketCountButton : MonoBehaviour {
 
     public GameObject dragPanel;
+    public TicketPopupBox ticketPopup;
     private int selectCount;
     
 	// Use this for initialization
@@ -33,6 +35,7 @@ public class SelectTicketCountButton : MonoBehaviour {
     public void SetCount(int count)
     {
         selectCount = count;
+        ticketPopup.GetComponent<UIPopupList>().selection = string.Format(ticketPopup.countFormat, count);
     }
 
     public int GetCount()

@@ -15,7 +15,7 @@ public class TicketDragPanel : MonoBehaviour {
 
     void OnEnable()
     {
-        // Shows one entry per owned ticket; more tickets than entries makes itemList[i] throw.
+        // Shows one entry per owned ticket, up to the number of entries.
         int count = DataManager.Instance.GetTicketCount();
 
         foreach (GameObject obj in itemList)
@@ -23,7 +23,7 @@ public class TicketDragPanel : MonoBehaviour {
             obj.SetActive(false);
         }
 
-        for (int i = 0; i < count; i++)
+        for (int i = 0; i < count && i < itemList.Length; i++)
         {
             itemList[i].SetActive(true);
         }

@@ -159,7 +159,7 @@ public class JobTests1 : GameTest
         Assert.Null(Active("StartPanel"));
         Assert.Null(Active("StartDryPanel"));
         Assert.NotNull(Active("InGamePanel"));
-        Assert.Equal(6, Rays().Count);
+        Assert.Equal(12, Rays().Count);
         WeatherManager.WEATHER weather = GameManager.Instance.GetWeatherManager().GetWeather();
         Assert.Contains(Engine.SceneObjects(), g => g != null && g.name.StartsWith(GameManager.Instance.GetWeatherManager().backGroundList[(int)weather].name));
         AudioSource env = Find<SoundManager>().environmentSource;
@@ -358,21 +358,25 @@ public class JobTests1 : GameTest
         Assert.Equal(ask.ticketBuyText.desc, ask._messageLabel.text);
         Cmd("tap no");
 
-        DataManager.Instance.AddTicket(5);
+        DataManager.Instance.AddTicket(39);
         Step(0.2f);
         UIPopupList list = Active("TicketPopup").GetComponent<UIPopupList>();
-        Assert.Equal(5, list.items.Count);
+        Assert.Equal(12, list.items.Count);
         Cmd("tap TicketPopup");
         Assert.StartsWith("02", list.selection);
+        // More tickets than the count list's 12 entries: all show, nothing throws.
+        Assert.DoesNotContain("Exception", Cmd("tap TicketCountButton"));
+        Cmd("tap ticket12");                                // the pick is the count YamiStart starts with
+        Assert.StartsWith("12", list.selection);
         Cmd("tap YamiStart");
         Assert.NotNull(Active("StartDryPanel"));
-        Assert.Equal(2, StatisticsManager.Instance.GetUraFishingCount());
+        Assert.Equal(12, StatisticsManager.Instance.GetUraFishingCount());
         Cmd("tap dryStart");
         CloseCameraDesc();
         List<EiObject> rays = Rays();
         EiObject.EI_INDEX rare = Find<EiSpawnManager>().stageInfomation[1].rareEiPrefab.GetComponent<EiObject>().index;
-        Assert.Equal(2, rays.Count(r => r.bRareEi && r.index == rare));
-        Assert.Equal(3, DataManager.Instance.GetTicketCount());
+        Assert.Equal(12, rays.Count(r => r.bRareEi && r.index == rare));
+        Assert.Equal(27, DataManager.Instance.GetTicketCount());
     }
 
     [Fact]

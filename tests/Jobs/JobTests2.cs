@@ -152,6 +152,7 @@ public class JobTests2 : GameTest
         Assert.Same(picture, Find<SocialUploadPanel>().uiTexture.mainTexture);
         Assert.True(Active("facebook").GetComponent<UICheckbox>().isChecked);
         Assert.True(Active("album").GetComponent<UICheckbox>().isChecked);
+        Assert.Contains("Rays at dusk", Cmd("type comment Rays at dusk"));   // SocialInputBox logs it
         string upload = Cmd("tap upload");
         Assert.True(upload.Contains("GalleryRefresh"), upload);
         string album = Path.Combine(Root, "DCIM", "Camera");
@@ -162,7 +163,7 @@ public class JobTests2 : GameTest
 
         for (int i = 0; i < 30 && StatisticsManager.Instance.GetSocialCount() == 0; i++) Step(0.1f);
         Assert.Equal(1, StatisticsManager.Instance.GetSocialCount());
-        Assert.NotEmpty(Directory.GetFiles(Path.Combine(Application.persistentDataPath, "outbox")));
+        Assert.Equal("Rays at dusk", File.ReadAllText(Path.Combine(Application.persistentDataPath, "outbox", "facebook_1.txt")));
         PopupMessagePanel done = All<PopupMessagePanel>().Single();
         Assert.Equal(done.uploadSuccessMessage, done._messageLabel.text);
         Assert.Null(Active("WaitPanel"));

@@ -13,10 +13,10 @@ public class ContinueManagerTests : GameTest
         StartDrying(BoatItem.BOAT_ITEM.STAGE_1);
         EiSpawnManager spawn = GameManager.Instance.GetEiSpawnManager();
         List<EiObject> rays = Rays();
-        Assert.Equal(6, rays.Count);
+        Assert.Equal(12, rays.Count);
 
-        // Ray 0 turns into a dried form, ray 4 is gone, time is warped (less than any change time) and
-        // the gauge partly full.
+        // Ray 0 turns into a dried form, ray 10 (on the second line) is gone, time is warped (less
+        // than any change time) and the gauge partly full.
         EiChangeInfomation dried = new EiChangeInfomation();
         dried.eiPrefab = Prefabs.Ei[(int)EiObject.EI_INDEX.HIMONOEI];
         dried.weatherProbablity = new WeatherProbablity();
@@ -24,7 +24,7 @@ public class ContinueManagerTests : GameTest
         rays[0].eiChangeInfo = new[] { dried };
         Assert.True(spawn.ChangeEiObject(rays[0].gameObject));
         rays[0].FadeOut();
-        spawn.ReleaseEi(rays[4].gameObject);
+        spawn.ReleaseEi(rays[10].gameObject);
         GameManager.Instance.GetTimeManager().SetAddWarfTime(7);
         GameManager.Instance.GetDrySpeedGaugeBar().SetSliderValue(0.4f);
         Step(Frame, Frame);
@@ -54,12 +54,12 @@ public class ContinueManagerTests : GameTest
         Assert.NotNull(Active("InGamePanel"));
 
         List<EiObject> rebuilt = Rays();
-        Assert.Equal(5, rebuilt.Count);
+        Assert.Equal(11, rebuilt.Count);
         HashSet<int> seen = new HashSet<int>();
         foreach (EiObject ray in rebuilt)
         {
             int i = ray.GetIngameIndex();
-            Assert.NotEqual(4, i);
+            Assert.NotEqual(10, i);
             Assert.True(seen.Add(i));
             Assert.Equal(kinds[i], ray.index);
             Assert.Equal(changeTimes[i], ray.GetChangeTimeSecond());

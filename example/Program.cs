@@ -58,17 +58,29 @@ public static class Player
     /// <summary>Runs one typed command and returns all it printed (the game's own logs too).</summary>
     public static string Run(string commandLine)
     {
+        return Capture(() =>
+        {
+            try
+            {
+                Execute(Console.Out, (commandLine ?? "").Trim());
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine("error: " + e.GetType().Name + ": " + e.Message);
+                Console.WriteLine(e.StackTrace);
+            }
+        });
+    }
+
+    /// <summary>What was printed (Debug.Log, the stand-ins' prints) while the action ran.</summary>
+    public static string Capture(Action action)
+    {
         TextWriter console = Console.Out;
         StringWriter output = new StringWriter();
         Console.SetOut(output);
         try
         {
-            Execute(output, (commandLine ?? "").Trim());
-        }
-        catch (Exception e)
-        {
-            output.WriteLine("error: " + e.GetType().Name + ": " + e.Message);
-            output.WriteLine(e.StackTrace);
+            action();
         }
         finally
         {
@@ -299,7 +311,7 @@ public static class Player
     /// The newest active scene object named so ("(Clone)" may be left out), or whose path ends with
     /// "a/b/c".
     /// </summary>
-    static GameObject FindActive(string path)
+    public static GameObject FindActive(string path)
     {
         if (path.Length == 0)
         {

@@ -103,18 +103,7 @@ public abstract class GameTest : IDisposable
     /// <summary>What the game printed (Debug.Log, the stand-ins' prints) while the action ran.</summary>
     protected static string Capture(Action action)
     {
-        TextWriter console = Console.Out;
-        StringWriter output = new StringWriter();
-        Console.SetOut(output);
-        try
-        {
-            action();
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
-        return output.ToString();
+        return Player.Capture(action);
     }
 
     /// <summary>Boots the start on this test's folder: the title scene after the boot scene's frame.</summary>
@@ -186,32 +175,10 @@ public abstract class GameTest : IDisposable
         return list;
     }
 
-    /// <summary>
-    /// The newest active scene object of that name, or whose path ends with "a/b/c" (a clone's
-    /// "(Clone)" may be left out), or null.
-    /// </summary>
+    /// <summary>The active object that the start's commands would find by that name or path, or null.</summary>
     protected static GameObject Active(string path)
     {
-        string[] parts = path.Split('/');
-        GameObject found = null;
-        foreach (GameObject go in Engine.SceneObjects())
-        {
-            if (go == null || !go.activeInHierarchy)
-            {
-                continue;
-            }
-            Transform t = go.transform;
-            bool match = true;
-            for (int i = parts.Length - 1; i >= 0 && match; i--, t = t == null ? null : t.parent)
-            {
-                match = t != null && (t.gameObject.name == parts[i] || t.gameObject.name.Replace("(Clone)", "").Trim() == parts[i]);
-            }
-            if (match)
-            {
-                found = go;
-            }
-        }
-        return found;
+        return Player.FindActive(path);
     }
 
     protected static List<EiObject> Rays()

@@ -674,9 +674,8 @@ public static class Scenes
         GameObject start = ImageButton("BoatStart", lobby, "Start", 0, -450);
         start.AddComponent<BoatStartButton>().uiCenter = center;
 
-        // The carousel's script sits outside the lobby: its OnEnable scrolls to the last stage,
-        // which must happen once, not on every return to the lobby.
-        GameObject selector = Make("BoatSelectPanel", ui);
+        // The carousel's script: each time the lobby is shown, it scrolls to the last stage.
+        GameObject selector = Make("BoatSelectPanel", lobby);
         SelectBoatPanel boatPanel = selector.AddComponent<SelectBoatPanel>();
         boatPanel._grid = grid;
         boatPanel._executeButton = start.GetComponent<UIImageButton>();

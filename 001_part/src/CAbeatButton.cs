@@ -30,7 +30,9 @@ public class CAbeatButton : MonoBehaviour
 			AndroidJavaClass c2dm = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
 			AndroidJavaObject jo = c2dm.GetStatic<AndroidJavaObject>("currentActivity");
 			gameFeatAppController.Call("show", jo);	
-			
+			jo.Dispose();
+			c2dm.Dispose();
+			gameFeatAppController.Dispose();
 		}else
 		{
 			GameManager.Instance.GetAppcCloud().Ad.OpenAdView();		

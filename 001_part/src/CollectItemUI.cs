@@ -24,7 +24,7 @@ public class CollectItemUI : MonoBehaviour
 	void Update () 
 	{
 		checkCurTime += Time.deltaTime;
-		if (checkCurTime > 0.3f && newIcon.activeSelf)
+		if (checkCurTime > 0.3f && newIcon != null && newIcon.activeSelf)
 		{
 			if (!DataManager.Instance.IsNewCollectEi(index))
 			{
@@ -104,7 +104,10 @@ public class CollectItemUI : MonoBehaviour
 			GameManager.Instance.GetCollectPanel().PopupDetailPanel(itemCountIndex);
 			// Marks the entry as read, which the Update check in other entries then picks up.
 			DataManager.Instance.ReadNewCollectEi(index);
-			newIcon.SetActive(false);
+			if (newIcon != null)
+			{
+				newIcon.SetActive(false);
+			}
 		}
 	}
 }

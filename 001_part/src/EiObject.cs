@@ -838,8 +838,9 @@ public class EiObject : MonoBehaviour
 		{
 			rotateRadian = -1;
 		}
-		nextDirection.x = Mathf.Cos( rotateRadian ) * nextDirection.x + Mathf.Sin( rotateRadian ) * nextDirection.y;
-		nextDirection.y = Mathf.Asin( rotateRadian ) * nextDirection.x + Mathf.Cos( rotateRadian ) * nextDirection.y;
+		float originalX = nextDirection.x;
+		nextDirection.x = Mathf.Cos( rotateRadian ) * originalX + Mathf.Sin( rotateRadian ) * nextDirection.y;
+		nextDirection.y = -Mathf.Sin( rotateRadian ) * originalX + Mathf.Cos( rotateRadian ) * nextDirection.y;
 		
 		nextDirection.z = 0.0f;
 		nextDirection.Normalize();
@@ -1061,6 +1062,7 @@ public class EiObject : MonoBehaviour
 			if( bClicked )
 			{
 				bClicked = false;
+				bPulldownSoundOnShot = false;
 				myBone.RestoreTextures();
 				// On release, a strong pull (rate above 0.5) plays the rebound. A weak one plays
 				// the cry, except that the default cry is muted for changed objects.
@@ -1094,7 +1096,7 @@ public class EiObject : MonoBehaviour
 			if( offset > 0 && !IsOriginalRareEi())
 			{
 				// A drag of one tenth of the screen height gives a pull of 1. The pull sound plays
-				// once the pull reaches 0.2, and the flag stops it from repeating.
+				// once the pull reaches 0.2, and the flag stops it from repeating until release.
 				float toP = offset/( ( float )Screen.height*0.1f );
 				
 				if( !bPulldownSoundOnShot && toP >= MIN_FALLINBOX_TIME )

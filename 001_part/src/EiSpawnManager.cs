@@ -425,10 +425,11 @@ public class EiSpawnManager : MonoBehaviour {
 
         washingLineObject[0].SetActive(true);
 
-        // Single-line stages return here, so DecreaseTicket and SaveAtGameStart run only for
-        // double-line stages.
+        // Single-line stages use their tickets and save for continue here, before returning.
         if (!curStageInfomation.bDoubleLine)
         {
+            DataManager.Instance.DecreaseTicket(rareEiCount);
+            ContinueManager.Instance.SaveAtGameStart();
             return;
         }
 
@@ -488,14 +489,15 @@ public class EiSpawnManager : MonoBehaviour {
         float prob = 0.0f;
         foreach (EiAppearTable eiProb in stageinfo.appearEi)
         {
-            if (curLevel >= eiProb.AppearProbablityTable.Length)
+            // Each table is clamped on its own, so one short table does not lower the level read
+            // from the others.
+            int level = curLevel;
+            if (level >= eiProb.AppearProbablityTable.Length)
             {
-                // Clamping changes curLevel for the rest of both loops, so one short table lowers
-                // the level used for every later entry.
-                curLevel = eiProb.AppearProbablityTable.Length - 1;
+                level = eiProb.AppearProbablityTable.Length - 1;
             }
 
-            prob += eiProb.AppearProbablityTable[curLevel];
+            prob += eiProb.AppearProbablityTable[level];
         }
 
         float ret = Random.Range(0.0f, prob);
@@ -504,12 +506,13 @@ public class EiSpawnManager : MonoBehaviour {
 
         foreach (EiAppearTable eiProb in stageinfo.appearEi)
         {
-            if (curLevel >= eiProb.AppearProbablityTable.Length)
+            int level = curLevel;
+            if (level >= eiProb.AppearProbablityTable.Length)
             {
-                curLevel = eiProb.AppearProbablityTable.Length - 1;
+                level = eiProb.AppearProbablityTable.Length - 1;
             }
 
-            resultProb += eiProb.AppearProbablityTable[curLevel];
+            resultProb += eiProb.AppearProbablityTable[level];
 
             // Cumulative weights; the first entry whose running total reaches the roll wins.
             if (resultProb >= ret)
@@ -590,11 +593,11 @@ public class EiSpawnManager : MonoBehaviour {
         for (int i = 1; i < eiCount + 1; i++)
         {
             Vector3 newPosition = startPoint2.transform.position * (1.0f - prob * i) + endPoint2.transform.position * prob * i;
-            newPosition.z += i * 0.1f;
+            newPosition.z += i * 0.1f + 1.0f;
 
             Vector3 newEiPosition = newPosition;
             GameObject NewObject = Instantiate(PegPrefab, newPosition, Quaternion.identity) as GameObject;
-            firstLineObjectList.Add(NewObject);
+            secondLineObjectList.Add(NewObject);
 
             GameObject newEiObject = null;
             if (eiInfoList[eiIndex].bShow)
@@ -648,7 +651,7 @@ public class EiSpawnManager : MonoBehaviour {
     }
 
     /// <summary>
-    /// Destroys pegs; the peg lists are not cleared here.
+    /// Destroys pegs and empties the peg lists.
     /// </summary>
     public void Reset()
     {
@@ -661,6 +664,9 @@ public class EiSpawnManager : MonoBehaviour {
         {
             Destroy(pegOb);
         }
+
+        firstLineObjectList.Clear();
+        secondLineObjectList.Clear();
     }
 
     public Vector3 GetRandomEiPosition()

@@ -51,6 +51,10 @@ public class ExpManager : MonoBehaviour {
         if(curLevel >= expTable.Length)
         {
             _expLabel.text =  string.Format("MAX");
+            if(curLevel != DataManager.Instance.GetLevel())
+            {
+                DataManager.Instance.SetLevel(curLevel);
+            }
             return;
         }
         else

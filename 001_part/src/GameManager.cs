@@ -124,8 +124,8 @@ public class GameManager : MonoBehaviour {
     private MainPanel mainPanel;
 
     /// <summary>
-    /// Compares the device clock with internet time. A difference under 10 minutes marks the clock
-    /// as in sync, and anything else marks it out of sync.
+    /// Compares the device clock with internet time, both as local time. A difference under 10
+    /// minutes either way marks the clock as in sync, and anything else marks it out of sync.
     /// </summary>
     private void OnWWWTimeCallback(bool _bsuccess, DateTime dt) {
         bInternetTimeGet = _bsuccess;
@@ -139,8 +139,8 @@ public class GameManager : MonoBehaviour {
             bTimeSyncOK = false;
         }
 
-        TimeSpan span = DateTime.UtcNow - internetTime;
-        if (span.TotalMinutes < 10) {
+        TimeSpan span = DateTime.Now - internetTime;
+        if (Math.Abs(span.TotalMinutes) < 10) {
             bTimeSyncOK = true;
             Debug.Log("time Sync Ok");
         }
@@ -556,7 +556,7 @@ public class GameManager : MonoBehaviour {
 
         yield return new WaitForEndOfFrame();
         Texture2D screenshotTexture = new Texture2D(Screen.width, Screen.width, TextureFormat.ARGB32, false);
-        screenshotTexture.ReadPixels(new Rect(0.0f, Screen.height * 0.2815f, (float)Screen.width, (float)Screen.height), 0, 0);
+        screenshotTexture.ReadPixels(new Rect(0.0f, Screen.height * 0.2815f, (float)Screen.width, (float)Screen.width), 0, 0);
         screenshotTexture.Apply();
 		
         GameObject clone = uiPanelManger.PopupPanel(UiPanelManager.UI_PANEL.SCREENSHOTPANEL);

@@ -83,11 +83,11 @@ public class PageMoveButtonForDragPanel : MonoBehaviour {
             return;
         }
             
-        // First page enables only RIGHT, last page only LEFT; child 0 is hidden together with the
-        // disabled button.
+        // First page enables only RIGHT (neither when it is the only page), last page only LEFT;
+        // child 0 is hidden together with the disabled button.
         if (int.Parse(_center.centeredObject.name.Substring(5)) ==  0 )
         {
-            if (_direction == DIRECTION.RIGHT)
+            if (_direction == DIRECTION.RIGHT && targetCount > 1)
             {
                 this.GetComponent<UIButton>().isEnabled = true;
                 this.transform.GetChild(0).gameObject.SetActive(true);

@@ -105,6 +105,7 @@ public class PopupMessagePanel : MonoBehaviour {
         _autoMessageLabel.text = message;
         _titleLabel.text = title;
         curTime = 0.0f;
+        bAutoClose = false;
         this.transform.localPosition = new Vector3(0, 30, -450);
         switch (type)
         {
@@ -136,9 +137,12 @@ public class PopupMessagePanel : MonoBehaviour {
     //popup Manager ..
     public void PopupMessage( SYSTEM_POPUP type , ButtonClick _func = null )
 	{
-        // System popups always use the OK button, the plain message label and systemTitle.
+        // System popups always use the OK button, the plain message label and systemTitle, and
+        // close only through it.
         yesButton.SetActive(false);
         noButton.SetActive(false);
+        bAutoClose = false;
+        popupType = POPUP_MESSAGE.OK;
         _autoMessageLabel.gameObject.SetActive(false);
         _messageLabel.gameObject.SetActive(true);
 

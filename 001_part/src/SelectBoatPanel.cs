@@ -34,11 +34,12 @@ public class SelectBoatPanel : SelectPanelBase
     }
 
     /// <summary>
-    /// Scrolls by one cell width per saved index, then recentres; e.g. history 2 moves two cells
-    /// left.
+    /// Scrolls from the first cell by one cell width per saved index, then recentres; e.g. history
+    /// 2 moves two cells left.
     /// </summary>
     protected override void OnBaseEnable()
     {
+        _dragPanel.ResetPosition();
         _dragPanel.MoveRelative(Vector3.left * _uiGrid.cellWidth * DataManager.Instance.GetStageSelectHistory());
         _uiGrid.GetComponent<UICenterOnChild>().Recenter();
     }

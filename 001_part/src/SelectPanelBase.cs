@@ -81,8 +81,8 @@ public class SelectPanelBase : MonoBehaviour {
         if (_centerUtil == null)  return;
 
         centerItem = _centerUtil.centeredObject;
-        // Throws if nothing is centered yet, since centeredObject can be null right after a drag
-        // starts.
+        // centeredObject can be null right after a drag starts; the next centred child refreshes.
+        if (centerItem == null) return;
         BaseItem itemData = centerItem.GetComponent<BaseItem>();
         descBox.ChangeItemLabel(itemData.name, itemData.desc, itemData.coinCost);
         string objName = centerItem.name;
@@ -136,8 +136,8 @@ public class SelectPanelBase : MonoBehaviour {
             indigateBall.SetIndigate(_grid.transform.childCount, int.Parse(centerItem.name.Substring(5)));
             BaseItem itemData = centerItem.GetComponent<BaseItem>();
             descBox.ChangeItemLabel(itemData.name, itemData.desc, itemData.coinCost);
-            // Unlike ChangeItem, this path never touches isEnabled or the lock label, only the
-            // sprite and buy text.
+            // Unlike ChangeItem, this path leaves the lock label alone; an item unlocked while the
+            // panel was hidden is enabled again with the buy text.
             if (centerItem.GetComponent<BaseItem>().levelLock > GameManager.Instance.GetExpManager().GetLevel())
             {
                 if (_executeButton.transform.FindChild("Sprite"))
@@ -145,6 +145,7 @@ public class SelectPanelBase : MonoBehaviour {
             }
             else
             {
+                _executeButton.isEnabled = true;
                 _executeButton.transform.FindChild("Label").GetComponent<UILabel>().text = buyButtonText;
                 if (_executeButton.transform.FindChild("Sprite"))
                     _executeButton.transform.FindChild("Sprite").gameObject.SetActive(true);

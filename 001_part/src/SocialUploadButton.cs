@@ -25,9 +25,14 @@ public class SocialUploadButton : MonoBehaviour {
 	private bool _hasPublishPermission = false ;
 	bool _hasPublishActions = false ;
 
+	// The handlers added to the plug-ins' static events, removed again in OnDestroy.
+	Action reauthorizationSucceeded, sessionOpened;
+	Action<object> twitterFinished;
+	Action<string> twitterFailed;
+
 	/// <summary>
 	/// Both outcomes close the wait panel and destroy the parent panel, so the share screen always
-	/// ends after one Facebook reply.
+	/// ends after one reply: Facebook's, or Twitter's when Facebook is not checked.
 	/// </summary>
 	void  completionHandler (string error , object result)
     {
@@ -57,7 +62,7 @@ public class SocialUploadButton : MonoBehaviour {
     {
         FacebookAndroid.init(true);
 
-		FacebookManager.reauthorizationSucceededEvent += () => {
+		FacebookManager.reauthorizationSucceededEvent += reauthorizationSucceeded = () => {
 			// Permissions are re-read after reauthorization so PostImage can see whether
 			// publishing is now allowed.
 			_hasPublishPermission = FacebookAndroid.getSessionPermissions().Contains( "publish_stream" );
@@ -71,12 +76,13 @@ public class SocialUploadButton : MonoBehaviour {
 		};
 
 		// listen for a successful login or that the session was restored from the cache
-		FacebookManager.sessionOpenedEvent += () => {
+		FacebookManager.sessionOpenedEvent += sessionOpened = () => {
 			// Without publish permission the session is reauthorized, and the upload resumes in
 			// the handler above.
 			if( _hasPublishPermission && bWaitUpload == true )
 			{
 				PostImage();
+				bWaitUpload = false;
 			}
 			else
 			{
@@ -86,7 +92,25 @@ public class SocialUploadButton : MonoBehaviour {
 		};
 
         TwitterAndroid.init("YOUR_TWITTER_CONSUMER_KEY", "YOUR_TWITTER_CONSUMER_SECRET");
-        
+
+		// The Twitter reply ends an upload that has no Facebook part; otherwise the Facebook reply
+		// ends it.
+		TwitterAndroidManager.requestDidFinishEvent += twitterFinished = (result) => {
+			if( !facebookCheck.isChecked )
+				completionHandler(null, result);
+		};
+		TwitterAndroidManager.requestDidFailEvent += twitterFailed = (error) => {
+			if( !facebookCheck.isChecked )
+				completionHandler(error, null);
+		};
+	}
+
+	void OnDestroy()
+	{
+		FacebookManager.reauthorizationSucceededEvent -= reauthorizationSucceeded;
+		FacebookManager.sessionOpenedEvent -= sessionOpened;
+		TwitterAndroidManager.requestDidFinishEvent -= twitterFinished;
+		TwitterAndroidManager.requestDidFailEvent -= twitterFailed;
 	}
 
     void OnClick()
@@ -143,11 +167,17 @@ public class SocialUploadButton : MonoBehaviour {
         Texture2D texture2D = (Texture2D)uiTexture.mainTexture;
         byte[] image = texture2D.EncodeToPNG();
 
-		// Without publish permission nothing is posted and completionHandler is never called.
+		// Without publish permission the session is reauthorized first, and the reauthorization
+		// handler posts.
 		if( _hasPublishPermission )
 		{
 
 			Facebook.instance.postImage(image, input.label.text, completionHandler);
+		}
+		else
+		{
+			bWaitUpload = true;
+			FacebookAndroid.reauthorizeWithPublishPermissions( new string[] { "publish_actions","publish_stream" }, FacebookSessionDefaultAudience.Everyone);
 		}
     }
 

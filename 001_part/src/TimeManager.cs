@@ -56,7 +56,8 @@ public class TimeManager : MonoBehaviour
 	public void WarpTime(float warpRate)
 	{
 		double curElapseSecond = GetElapseSecond();
-		int remainSecond = GetDryTime() - (int)curElapseSecond;
+		// A warp still animating counts as elapsed, so the share is of what is really left.
+		int remainSecond = GetDryTime() - (int)(curElapseSecond + addWarfTIme - curWarfTime);
 		addWarfTIme+= (int)(remainSecond*warpRate);
 		warfSpeed = addWarfTIme - curWarfTime;
 		warfSpeed = warfSpeed/4f;

@@ -41,19 +41,20 @@ public class wwwTime : MonoBehaviour {
 	}
 
 	IEnumerator GetWWWTime() {
-		mainWWW = new WWW( "http://wwp.greenwichmeantime.com/time/scripts/clock-8/runner.php?tz=gmt" );
-		yield return mainWWW;
+		// Each request reads its own WWW, even when a later GetTime has replaced mainWWW.
+		WWW www = mainWWW = new WWW( "http://wwp.greenwichmeantime.com/time/scripts/clock-8/runner.php?tz=gmt" );
+		yield return www;
 
 		if(!bRequest)
 		{
 			yield break;
 		}
 
-		if(mainWWW.error == null)
+		if(www.error == null)
 		{
 			Debug.Log("ok");
 			// Time comes from the HTTP Date response header, not the body.
-			System.DateTime dt = System.DateTime.Parse(mainWWW.responseHeaders["DATE"]).ToUniversalTime();
+			System.DateTime dt = System.DateTime.Parse(www.responseHeaders["DATE"]).ToUniversalTime();
 			callBackFunc( true, dt );
 			bRequest = false;
 		}

@@ -1,6 +1,6 @@
 /// <summary>
-/// Every public method forwards to one native ad call and does nothing in the Mac editor, where no
-/// native ad code exists.
+/// Every public method forwards to one native ad call on the iOS player and does nothing elsewhere
+/// (the editors, Android), where no native ad code exists.
 /// </summary>
 public class NativeInterface
 {
@@ -34,10 +34,8 @@ public class NativeInterface
 
 	public static void banner()
 	{
-		// Only the Mac editor is excluded, so running in the Windows editor or on Android still
-		// calls the native entry points, which resolve only when the symbol is linked into the iOS
-		// build.
-		if (UnityEngine.Application.platform != UnityEngine.RuntimePlatform.OSXEditor)
+		// The native entry points resolve only when the symbol is linked into the iOS build.
+		if (UnityEngine.Application.platform == UnityEngine.RuntimePlatform.IPhonePlayer)
 		{
 			showBannerAd();
 		}
@@ -45,7 +43,7 @@ public class NativeInterface
 
 	public static void hideBanner()
 	{
-		if (UnityEngine.Application.platform != UnityEngine.RuntimePlatform.OSXEditor)
+		if (UnityEngine.Application.platform == UnityEngine.RuntimePlatform.IPhonePlayer)
 		{
 			hideBannerAd();
 		}
@@ -53,7 +51,7 @@ public class NativeInterface
 
 	public static void wall()
 	{
-		if (UnityEngine.Application.platform != UnityEngine.RuntimePlatform.OSXEditor)
+		if (UnityEngine.Application.platform == UnityEngine.RuntimePlatform.IPhonePlayer)
 		{
 			showWallAd();
 		}
@@ -61,7 +59,7 @@ public class NativeInterface
 
 	public static void icon()
 	{
-		if (UnityEngine.Application.platform != UnityEngine.RuntimePlatform.OSXEditor)
+		if (UnityEngine.Application.platform == UnityEngine.RuntimePlatform.IPhonePlayer)
 		{
 			showIconAd();
 		}
@@ -69,7 +67,7 @@ public class NativeInterface
 
 	public static void hideIcon()
 	{
-		if (UnityEngine.Application.platform != UnityEngine.RuntimePlatform.OSXEditor)
+		if (UnityEngine.Application.platform == UnityEngine.RuntimePlatform.IPhonePlayer)
 		{
 			hideIconAd();
 		}
@@ -77,7 +75,7 @@ public class NativeInterface
 
 	public static void titleInters()
 	{
-		if (UnityEngine.Application.platform != UnityEngine.RuntimePlatform.OSXEditor)
+		if (UnityEngine.Application.platform == UnityEngine.RuntimePlatform.IPhonePlayer)
 		{
 			showTitleIntersAd();
 		}
@@ -85,7 +83,7 @@ public class NativeInterface
 
 	public static void inters()
 	{
-		if (UnityEngine.Application.platform != UnityEngine.RuntimePlatform.OSXEditor)
+		if (UnityEngine.Application.platform == UnityEngine.RuntimePlatform.IPhonePlayer)
 		{
 			showIntersAd();
 		}
@@ -93,7 +91,7 @@ public class NativeInterface
 
 	public static void resultInters()
 	{
-		if (UnityEngine.Application.platform != UnityEngine.RuntimePlatform.OSXEditor)
+		if (UnityEngine.Application.platform == UnityEngine.RuntimePlatform.IPhonePlayer)
 		{
 			showResultIntersAd();
 			// Logs only after the native call returns, so the message shows the call was made, not

@@ -4,7 +4,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public class AndroidJavaObject
+    public class AndroidJavaObject : IDisposable
     {
         internal readonly string className;
 
@@ -43,6 +43,9 @@ namespace UnityEngine
         }
 
         AndroidJavaObject(string name, bool quiet) { className = name; }
+
+        /// <summary>Releases the Java reference; here there is none to release.</summary>
+        public void Dispose() { }
     }
 
     public class AndroidJavaClass : AndroidJavaObject

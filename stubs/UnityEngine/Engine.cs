@@ -415,7 +415,7 @@ namespace UnityEngine
 
     public enum RuntimePlatform
     {
-        OSXEditor = 0,
+        IPhonePlayer = 8,
         Android = 11,
     }
 

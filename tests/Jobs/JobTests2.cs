@@ -318,7 +318,7 @@ public class JobTests2 : GameTest
     [Fact]
     public void Job15_EachNativeCallReachesTheNativeAdLayer()
     {
-        Application.platform = RuntimePlatform.Android;
+        Application.platform = RuntimePlatform.IPhonePlayer;
         Dictionary<string, Action> calls = new Dictionary<string, Action> {
             { "showBannerAd", NativeInterface.banner }, { "hideBannerAd", NativeInterface.hideBanner },
             { "showWallAd", NativeInterface.wall }, { "showIconAd", NativeInterface.icon },

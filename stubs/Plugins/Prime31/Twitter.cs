@@ -1,4 +1,5 @@
-// Stand-in of the Prime31 Twitter plug-in (TwitterAndroid): the login dialog logs in at once, posts go to an outbox folder.
+// Stand-in of the Prime31 Twitter plug-in (TwitterAndroid, TwitterAndroidManager): the login dialog logs in at once, posts go to an outbox folder.
+using System;
 using UnityEngine;
 
 public static class TwitterAndroid
@@ -18,15 +19,33 @@ public static class TwitterAndroid
 		Prime31PluginHost.Get().twitterLoggedIn = true;
 	}
 
-	/// <summary>Writes the image and status text into persistentDataPath/outbox (when logged in).</summary>
+	/// <summary>Writes the image and status text into persistentDataPath/outbox (when logged in) and reports the result on a later frame.</summary>
 	public static void postStatusUpdate(string status, byte[] image)
 	{
 		if (!isLoggedIn())
 		{
 			Debug.Log("Twitter: not logged in, nothing posted");
+			Prime31PluginHost.Later(() => TwitterAndroidManager.RaiseRequestDidFail("not logged in"));
 			return;
 		}
 		string path = Prime31PluginHost.WriteOutbox("twitter", image, status);
 		Debug.Log("Twitter: posted " + path);
+		Prime31PluginHost.Later(() => TwitterAndroidManager.RaiseRequestDidFinish(path));
+	}
+}
+
+public class TwitterAndroidManager
+{
+	public static event Action<object> requestDidFinishEvent;
+	public static event Action<string> requestDidFailEvent;
+
+	internal static void RaiseRequestDidFinish(object result)
+	{
+		if (requestDidFinishEvent != null) requestDidFinishEvent(result);
+	}
+
+	internal static void RaiseRequestDidFail(string error)
+	{
+		if (requestDidFailEvent != null) requestDidFailEvent(error);
 	}
 }

@@ -61,7 +61,7 @@ public abstract class GameTest : IDisposable
     /// </summary>
     protected static void NewProcess()
     {
-        foreach (Type type in new[] { typeof(GoogleIABManager), typeof(FacebookManager) })
+        foreach (Type type in new[] { typeof(GoogleIABManager), typeof(FacebookManager), typeof(TwitterAndroidManager) })
         {
             foreach (System.Reflection.FieldInfo f in type.GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public))
             {

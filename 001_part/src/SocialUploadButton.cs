@@ -22,13 +22,14 @@ public class SocialUploadButton : MonoBehaviour {
 	public UITexture uiTexture ;
 
 	private bool bWaitUpload = false;
+	private bool bWaitTwitterUpload = false;
 	private bool _hasPublishPermission = false ;
 	bool _hasPublishActions = false ;
 
 	// The handlers added to the plug-ins' static events, removed again in OnDestroy.
 	Action reauthorizationSucceeded, sessionOpened;
 	Action<object> twitterFinished;
-	Action<string> twitterFailed;
+	Action<string> twitterFailed, twitterLoggedIn;
 
 	/// <summary>
 	/// Both outcomes close the wait panel and destroy the parent panel, so the share screen always
@@ -93,6 +94,15 @@ public class SocialUploadButton : MonoBehaviour {
 
         TwitterAndroid.init("YOUR_TWITTER_CONSUMER_KEY", "YOUR_TWITTER_CONSUMER_SECRET");
 
+		// Finishes a Twitter upload that was postponed by TwitterUpload while login was pending.
+		TwitterAndroidManager.loginDidSucceedEvent += twitterLoggedIn = (username) => {
+			if( bWaitTwitterUpload == true )
+			{
+				TwitterUpload();
+				bWaitTwitterUpload = false;
+			}
+		};
+
 		// The Twitter reply ends an upload that has no Facebook part; otherwise the Facebook reply
 		// ends it.
 		TwitterAndroidManager.requestDidFinishEvent += twitterFinished = (result) => {
@@ -111,6 +121,7 @@ public class SocialUploadButton : MonoBehaviour {
 		FacebookManager.sessionOpenedEvent -= sessionOpened;
 		TwitterAndroidManager.requestDidFinishEvent -= twitterFinished;
 		TwitterAndroidManager.requestDidFailEvent -= twitterFailed;
+		TwitterAndroidManager.loginDidSucceedEvent -= twitterLoggedIn;
 	}
 
     void OnClick()
@@ -187,6 +198,7 @@ public class SocialUploadButton : MonoBehaviour {
         {
             TwitterAndroid.showLoginDialog();
             Debug.Log("show loginDialog");
+            bWaitTwitterUpload = true;
             return;
         }
         Debug.Log("login twitter");

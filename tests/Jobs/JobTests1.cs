@@ -86,6 +86,24 @@ public class JobTests1 : GameTest
         }
         Assert.True(GameManager.Instance.IsGetIntertnetTime());
         Assert.True(GameManager.Instance.IsVerifycationTimeSync());
+        // West of Greenwich a right clock is in sync too.
+        string zone = Environment.GetEnvironmentVariable("TZ");
+        Environment.SetEnvironmentVariable("TZ", "America/New_York");
+        TimeZoneInfo.ClearCachedData();
+        try
+        {
+            string answer = Capture(() => GameManager.Instance.SetWwwTime(Find<wwwTime>()));
+            for (int i = 0; i < 300 && !answer.Contains("time Sync Ok") && !answer.Contains("cheating"); i++)
+            {
+                answer += Capture(() => { Thread.Sleep(10); Step(Frame, Frame); });
+            }
+            Assert.Contains("time Sync Ok", answer);
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("TZ", zone);
+            TimeZoneInfo.ClearCachedData();
+        }
 
         SmoothMoves.Sprite sky = Active("Background").GetComponent<SmoothMoves.Sprite>();
         Cmd("tap ChangeBGButton");

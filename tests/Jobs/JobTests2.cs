@@ -67,7 +67,10 @@ public class JobTests2 : GameTest
         }
         Assert.True(Active("page 0/slot0").GetComponent<CollectItemUI>().newIcon.activeSelf);
 
-        Cmd("tap page 0/slot2");
+        // An entry without a new icon checks and takes a tap all the same.
+        Active("page 0/slot2").GetComponent<CollectItemUI>().newIcon = null;
+        Assert.DoesNotContain("Exception", Capture(() => Step(0.5f)));
+        Assert.DoesNotContain("Exception", Cmd("tap page 0/slot2"));
         ZukanDetailPanel detail = Find<ZukanDetailPanel>();
         EiObject modoki = Prefabs.Ei[(int)EiObject.EI_INDEX.HIMONOMODOKI].GetComponent<EiObject>();
         Assert.Equal(modoki.eiName, detail.nameLabel.text);
@@ -170,6 +173,24 @@ public class JobTests2 : GameTest
         Assert.Null(Active("ScreenShotPanel"));
         Cmd("tap ok");
         Assert.NotNull(Active("InGamePanel"));
+
+        // A second share of the run posts too; Twitter alone logs in, posts and ends on its reply.
+        string outbox = Path.Combine(Application.persistentDataPath, "outbox");
+        foreach (string service in new[] { "facebook", "twitter" })
+        {
+            Cmd("tap CameraButton");
+            Step(Frame, Frame);
+            Cmd("tap next");
+            if (service == "twitter") Cmd("tap twitter");
+            Cmd("type comment More rays");
+            Cmd("tap upload");
+            Step(1f);
+            Assert.Equal("More rays", File.ReadAllText(Path.Combine(outbox, service == "twitter" ? "twitter_1.txt" : "facebook_2.txt")));
+            done = All<PopupMessagePanel>().Single();
+            Assert.Equal(done.uploadSuccessMessage, done._messageLabel.text);
+            Assert.Null(Active("WaitPanel"));
+            Cmd("tap ok");
+        }
     }
 
     [Fact]

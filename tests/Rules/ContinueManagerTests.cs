@@ -10,6 +10,7 @@ public class ContinueManagerTests : GameTest
     public void APausedRoundIsRebuiltOnTheNextLaunchAndAFinishedOneIsNot()
     {
         ToQuietLobby();
+        Page("BoatRight");                                   // the lobby's carousel on stage 1
         StartDrying(BoatItem.BOAT_ITEM.STAGE_1);
         EiSpawnManager spawn = GameManager.Instance.GetEiSpawnManager();
         List<EiObject> rays = Rays();
@@ -66,15 +67,24 @@ public class ContinueManagerTests : GameTest
             Assert.Equal(i == 0, ray.IsChangedEi());
             Vector3 peg = ray.GetParentPeg().transform.position;
             Assert.InRange(Mathf.Abs(peg.x - pegs[i].x) + Mathf.Abs(peg.y - pegs[i].y), 0f, 0.01f);
+            Assert.Equal(i < 6 ? 1 : 2, GameManager.Instance.GetEiSpawnManager().GetLineNumber(ray.GetParentPeg()));
         }
 
-        // The round ends: the next launch starts in the lobby.
+        // The round ends, back to the lobby still on stage 1; the next launch starts in the lobby.
         foreach (GameObject go in new List<GameObject>(GameManager.Instance.GetEiSpawnManager().GetEiList()))
         {
             GameManager.Instance.GetEiSpawnManager().ReleaseEi(go);
         }
         Step(Frame, Frame);
         Assert.False(GameManager.Instance.IsDryStart());
+        for (int i = 0; i < 100 && Active("resultBack") == null; i++)
+        {
+            if (Active("levelClose") != null) Cmd("tap levelClose");
+            Step(0.2f);
+        }
+        Cmd("tap resultBack");
+        Step(Frame, Frame);
+        Assert.Equal(BoatItem.BOAT_ITEM.STAGE_1, ((BoatItem)Find<SelectBoatPanel>().GetSelectItem()).boatIndex);
         Cmd("pause");
         ToLobby();
         Step(0.5f);

@@ -186,6 +186,21 @@ public class EiSpawnManagerTests : GameTest
         StartDrying(BoatItem.BOAT_ITEM.STAGE_1, 4);
         Assert.Equal(3, DataManager.Instance.GetTicketCount());
         Assert.DoesNotContain(Rays(), r => r.bRareEi);
+
+        // A finished round takes its pegs along. A single-line stage uses its tickets and saves
+        // for continue too, and the third peg left on its line is the last.
+        GameManager.Instance.DryFinish();
+        table.bDoubleLine = false;
+        StartDrying(BoatItem.BOAT_ITEM.STAGE_1, 2);
+        rays = Rays();
+        Assert.Equal(3, rays.Count);
+        Assert.Equal(1, DataManager.Instance.GetTicketCount());
+        Assert.True(ContinueManager.Instance.IsContinue());
+        Assert.False(spawn.washingLineObject[1].activeSelf);
+        spawn.ReleasePeg(rays[0].GetParentPeg());
+        Assert.False(spawn.IsLastEiObject(rays[1].GetParentPeg()));
+        spawn.ReleasePeg(rays[1].GetParentPeg());
+        Assert.True(spawn.IsLastEiObject(rays[2].GetParentPeg()));
     }
 
     [Fact]

@@ -72,6 +72,23 @@ public class PopupMessagePanelTests : GameTest
         Cmd("tap PopupMessagePanel");
         Assert.True(p == null);
         Assert.False(panels.IsPopupPanel());
+
+        // A panel used again keeps nothing of its last kind: after an auto-close one, OK and
+        // system messages wait for their button; after a tap-to-close one, a system message
+        // ignores taps.
+        p = NewPopup();
+        p.PopupMessage(PopupMessagePanel.POPUP_MESSAGE.NONE, "T5", "auto");
+        p.PopupMessage(PopupMessagePanel.POPUP_MESSAGE.OK, "T6", "ok?", b => answers.Add(b));
+        Step(5f);
+        Assert.True(p != null);
+        p.PopupMessage(PopupMessagePanel.POPUP_MESSAGE.NONE, "T7", "auto");
+        p.PopupMessage(PopupMessagePanel.SYSTEM_POPUP.SYSTEM_BUYFAIL);
+        Step(5f);
+        Assert.True(p != null);
+        p.PopupMessage(PopupMessagePanel.POPUP_MESSAGE.NONE_CLICK, "T8", "tap me");
+        p.PopupMessage(PopupMessagePanel.SYSTEM_POPUP.SYSTEM_BUYFAIL);
+        Cmd("tap PopupMessagePanel");
+        Assert.True(p != null);
     }
 
     [Fact]

@@ -1,4 +1,4 @@
-// Stand-in of the Prime31 Twitter plug-in (TwitterAndroid, TwitterAndroidManager): the login dialog logs in at once, posts go to an outbox folder.
+// Stand-in of the Prime31 Twitter plug-in (TwitterAndroid, TwitterAndroidManager): the login dialog logs in at once and reports it on a later frame, posts go to an outbox folder.
 using System;
 using UnityEngine;
 
@@ -17,6 +17,7 @@ public static class TwitterAndroid
 	{
 		Debug.Log("Twitter: login");
 		Prime31PluginHost.Get().twitterLoggedIn = true;
+		Prime31PluginHost.Later(() => TwitterAndroidManager.RaiseLoginDidSucceed("player"));
 	}
 
 	/// <summary>Writes the image and status text into persistentDataPath/outbox (when logged in) and reports the result on a later frame.</summary>
@@ -38,6 +39,12 @@ public class TwitterAndroidManager
 {
 	public static event Action<object> requestDidFinishEvent;
 	public static event Action<string> requestDidFailEvent;
+	public static event Action<string> loginDidSucceedEvent;
+
+	internal static void RaiseLoginDidSucceed(string username)
+	{
+		if (loginDidSucceedEvent != null) loginDidSucceedEvent(username);
+	}
 
 	internal static void RaiseRequestDidFinish(object result)
 	{

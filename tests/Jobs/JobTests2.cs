@@ -174,18 +174,19 @@ public class JobTests2 : GameTest
         Cmd("tap ok");
         Assert.NotNull(Active("InGamePanel"));
 
-        // A second share of the run posts too; Twitter alone logs in, posts and ends on its reply.
+        // A second share of the run posts too; Twitter alone logs in, posts and ends on its reply,
+        // and a closed share screen no longer answers.
         string outbox = Path.Combine(Application.persistentDataPath, "outbox");
-        foreach (string service in new[] { "facebook", "twitter" })
+        foreach (string post in new[] { "facebook_2", "twitter_1", "twitter_2" })
         {
             Cmd("tap CameraButton");
             Step(Frame, Frame);
             Cmd("tap next");
-            if (service == "twitter") Cmd("tap twitter");
+            if (post.StartsWith("twitter")) Cmd("tap twitter");
             Cmd("type comment More rays");
             Cmd("tap upload");
             Step(1f);
-            Assert.Equal("More rays", File.ReadAllText(Path.Combine(outbox, service == "twitter" ? "twitter_1.txt" : "facebook_2.txt")));
+            Assert.Equal("More rays", File.ReadAllText(Path.Combine(outbox, post + ".txt")));
             done = All<PopupMessagePanel>().Single();
             Assert.Equal(done.uploadSuccessMessage, done._messageLabel.text);
             Assert.Null(Active("WaitPanel"));

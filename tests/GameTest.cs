@@ -151,6 +151,21 @@ public abstract class GameTest : IDisposable
         Step(Frame, Frame);
     }
 
+    /// <summary>Ends the round as the last ray leaving does, then goes back from the result.</summary>
+    protected static void FinishRound()
+    {
+        foreach (GameObject go in new List<GameObject>(GameManager.Instance.GetEiSpawnManager().GetEiList()))
+        {
+            GameManager.Instance.GetEiSpawnManager().ReleaseEi(go);
+        }
+        for (int i = 0; i < 100 && Active("resultBack") == null; i++)
+        {
+            if (Active("levelClose") != null) Cmd("tap levelClose");
+            Step(0.2f);
+        }
+        Cmd("tap resultBack");
+    }
+
     protected static T Find<T>() where T : Component
     {
         return UnityEngine.Object.FindObjectOfType(typeof(T)) as T;

@@ -24,21 +24,6 @@ public class JobTests2 : GameTest
         return ei;
     }
 
-    /// <summary>Ends the round as the last ray leaving does, then goes back from the result.</summary>
-    static void FinishRound()
-    {
-        foreach (GameObject go in new List<GameObject>(GameManager.Instance.GetEiSpawnManager().GetEiList()))
-        {
-            GameManager.Instance.GetEiSpawnManager().ReleaseEi(go);
-        }
-        for (int i = 0; i < 100 && Active("resultBack") == null; i++)
-        {
-            if (Active("levelClose") != null) Cmd("tap levelClose");
-            Step(0.2f);
-        }
-        Cmd("tap resultBack");
-    }
-
     [Fact]
     public void Job09_TheBookListsTypesAndPagesShowsDetailsAndReadingClearsNewMarks()
     {

@@ -71,19 +71,9 @@ public class ContinueManagerTests : GameTest
         }
 
         // The round ends, back to the lobby still on stage 1; the next launch starts in the lobby.
-        foreach (GameObject go in new List<GameObject>(GameManager.Instance.GetEiSpawnManager().GetEiList()))
-        {
-            GameManager.Instance.GetEiSpawnManager().ReleaseEi(go);
-        }
+        FinishRound();
         Step(Frame, Frame);
         Assert.False(GameManager.Instance.IsDryStart());
-        for (int i = 0; i < 100 && Active("resultBack") == null; i++)
-        {
-            if (Active("levelClose") != null) Cmd("tap levelClose");
-            Step(0.2f);
-        }
-        Cmd("tap resultBack");
-        Step(Frame, Frame);
         Assert.Equal(BoatItem.BOAT_ITEM.STAGE_1, ((BoatItem)Find<SelectBoatPanel>().GetSelectItem()).boatIndex);
         Cmd("pause");
         ToLobby();

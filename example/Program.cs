@@ -9,7 +9,7 @@ using System.Threading;
 using UnityEngine;
 
 /// <summary>
-/// Boots the game and runs typed commands (see DESIGN.md, "The start").
+/// Boots the game and runs typed commands (see the README's "Start").
 /// </summary>
 public static class Player
 {

@@ -1,4 +1,4 @@
-// One test per job of JOBS.md (1-8), through the start's scenes and commands.
+// One test per job, from the launch to the store, through the start's scenes and commands.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -22,7 +22,7 @@ public class JobTests1 : GameTest
     }
 
     [Fact]
-    public void Job01_LaunchShowsTheLogosThenTheTitleWithThePortThenTheMainScene()
+    public void LaunchShowsTheLogosThenTheTitleWithThePortThenTheMainScene()
     {
         // Earned so far: 100 plays (missions 3, 15, 29) and the port's grade 1 seen.
         for (int i = 0; i < 100; i++) StatisticsManager.Instance.AddTotalPlayCount();
@@ -64,7 +64,7 @@ public class JobTests1 : GameTest
     }
 
     [Fact]
-    public void Job02_TheLobbyShowsCoinsLevelBonusesHelpBannerTimeBackgroundAndLink()
+    public void TheLobbyShowsCoinsLevelBonusesHelpBannerTimeBackgroundAndLink()
     {
         string launch = ToLobby();
         Assert.NotNull(Active("HelpPanel"));                // a first game
@@ -136,7 +136,7 @@ public class JobTests1 : GameTest
     }
 
     [Fact]
-    public void Job03_TheCarouselPicksAStageAndStartingShowsItsItemsThenDryingStarts()
+    public void TheCarouselPicksAStageAndStartingShowsItsItemsThenDryingStarts()
     {
         ToQuietLobby();
         ItemDescChanger desc = Active("BoatDesc").GetComponent<ItemDescChanger>();
@@ -192,7 +192,7 @@ public class JobTests1 : GameTest
     }
 
     [Fact]
-    public void Job04_RaysDryAreCollectedByPullOrPipeAndTheResultListsTheCatch()
+    public void RaysDryAreCollectedByPullOrPipeAndTheResultListsTheCatch()
     {
         ToQuietLobby();
         Cmd("tap BoatStart");
@@ -264,7 +264,7 @@ public class JobTests1 : GameTest
     }
 
     [Fact]
-    public void Job05_LateInTheRoundAFlyFeedsOnARayAndThreeTapsSwatIt()
+    public void LateInTheRoundAFlyFeedsOnARayAndThreeTapsSwatIt()
     {
         ToQuietLobby();
         EnemySpawnManager enemies = Find<EnemySpawnManager>();
@@ -301,7 +301,7 @@ public class JobTests1 : GameTest
     }
 
     [Fact]
-    public void Job06_TheShopWhileDryingSellsCookItemsAndFans()
+    public void TheShopWhileDryingSellsCookItemsAndFans()
     {
         ToQuietLobby();
         Cmd("tap ShopButton");                              // not drying: the ticket shop
@@ -356,7 +356,7 @@ public class JobTests1 : GameTest
     }
 
     [Fact]
-    public void Job07_DarkModeTurnsTheBoxOverAndStartsWithTheChosenTickets()
+    public void DarkModeTurnsTheBoxOverAndStartsWithTheChosenTickets()
     {
         ToQuietLobby();
         Page("BoatRight");
@@ -398,7 +398,7 @@ public class JobTests1 : GameTest
     }
 
     [Fact]
-    public void Job08_TicketsAndCoinsAreAskedOfTheStoreWhichAnswersUnpaidOrTimesOut()
+    public void TicketsAndCoinsAreAskedOfTheStoreWhichAnswersUnpaidOrTimesOut()
     {
         ToQuietLobby();
         Cmd("tap ShopButton");

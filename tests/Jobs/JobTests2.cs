@@ -1,4 +1,4 @@
-// One test per job of JOBS.md (9-16), through the start's scenes and commands.
+// One test per job, from the collection book to the debug text, through the start's scenes and commands.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -25,7 +25,7 @@ public class JobTests2 : GameTest
     }
 
     [Fact]
-    public void Job09_TheBookListsTypesAndPagesShowsDetailsAndReadingClearsNewMarks()
+    public void TheBookListsTypesAndPagesShowsDetailsAndReadingClearsNewMarks()
     {
         ToQuietLobby();
         Caught(EiObject.EI_INDEX.HAJIMETENOEI);
@@ -78,7 +78,7 @@ public class JobTests2 : GameTest
     }
 
     [Fact]
-    public void Job10_MissionsAreCheckedAfterARoundAndRaiseThePortsGrade()
+    public void MissionsAreCheckedAfterARoundAndRaiseThePortsGrade()
     {
         ToQuietLobby();
         for (int i = 0; i < 29; i++) StatisticsManager.Instance.AddTotalPlayCount();
@@ -121,7 +121,7 @@ public class JobTests2 : GameTest
     }
 
     [Fact]
-    public void Job11_TheCameraCapturesTheScreenAndSharesItToTheAlbumAndThePost()
+    public void TheCameraCapturesTheScreenAndSharesItToTheAlbumAndThePost()
     {
         ToQuietLobby();
         StartDrying(BoatItem.BOAT_ITEM.STAGE_1);
@@ -180,7 +180,7 @@ public class JobTests2 : GameTest
     }
 
     [Fact]
-    public void Job12_AQuitRoundComesBackOnTheNextLaunch()
+    public void AQuitRoundComesBackOnTheNextLaunch()
     {
         ToQuietLobby();
         Page("BoatRight");
@@ -201,7 +201,7 @@ public class JobTests2 : GameTest
     }
 
     [Fact]
-    public void Job13_SaveDataLastsAcrossLaunchesAndFallsBackToTheBackup()
+    public void SaveDataLastsAcrossLaunchesAndFallsBackToTheBackup()
     {
         ToQuietLobby();
         DataManager data = DataManager.Instance;
@@ -245,7 +245,7 @@ public class JobTests2 : GameTest
     }
 
     [Fact]
-    public void Job14_PopupsOfEachKindOpenAndCloseThroughThePanelManager()
+    public void PopupsOfEachKindOpenAndCloseThroughThePanelManager()
     {
         ToQuietLobby();
         UiPanelManager panels = GameManager.Instance.GetUiPanelManager();
@@ -323,7 +323,7 @@ public class JobTests2 : GameTest
     }
 
     [Fact]
-    public void Job15_EachNativeCallReachesTheNativeAdLayer()
+    public void EachNativeCallReachesTheNativeAdLayer()
     {
         Application.platform = RuntimePlatform.IPhonePlayer;
         Dictionary<string, Action> calls = new Dictionary<string, Action> {
@@ -338,7 +338,7 @@ public class JobTests2 : GameTest
     }
 
     [Fact]
-    public void Job16_WithDebugOnDebugTextFloatsUpAndGoes()
+    public void WithDebugOnDebugTextFloatsUpAndGoes()
     {
         Scenes.DebugText = true;
         try

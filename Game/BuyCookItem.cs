@@ -21,8 +21,8 @@ public class BuyCookItem : MonoBehaviour
 		// Without enough coins only the buy-coin popup shows, and nothing is charged or added.
 		if (item.coinCost > DataManager.Instance.GetUserCoin())
 		{
-			GameObject obj = GameManager.Instance.GetUiPanelManager().PopupPanel(UiPanelManager.UI_PANEL.POPUP_MESSAGE);
-			obj.GetComponent<PopupMessagePanel>().PopupMessageForConnectBuyCoin();
+			GameObject popup = GameManager.Instance.GetUiPanelManager().PopupPanel(UiPanelManager.UI_PANEL.POPUP_MESSAGE);
+			popup.GetComponent<PopupMessagePanel>().PopupMessageForConnectBuyCoin();
 			return;
 		}
 

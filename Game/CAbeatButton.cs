@@ -16,8 +16,8 @@ public class CAbeatButton : MonoBehaviour
 	{
 		// Activates GameFeat with the current Unity Android activity as soon as the button starts.
 		AndroidJavaClass ajc = new AndroidJavaClass ("jp.basicinc.gamefeat.android.unity.GameFeatUnityPlugin");
-		AndroidJavaClass c2dm = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
-		AndroidJavaObject jo = c2dm.GetStatic<AndroidJavaObject>("currentActivity");
+		AndroidJavaClass unityPlayer = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
+		AndroidJavaObject jo = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
 		ajc.CallStatic("activateGF", jo, true, true, true);	
 	}
 	
@@ -27,11 +27,11 @@ public class CAbeatButton : MonoBehaviour
 		if(bGamefeat)
 		{
 			AndroidJavaObject gameFeatAppController = new AndroidJavaObject("jp.basicinc.gamefeat.android.sdk.controller.GameFeatAppController");
-			AndroidJavaClass c2dm = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
-			AndroidJavaObject jo = c2dm.GetStatic<AndroidJavaObject>("currentActivity");
+			AndroidJavaClass unityPlayer = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
+			AndroidJavaObject jo = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
 			gameFeatAppController.Call("show", jo);	
 			jo.Dispose();
-			c2dm.Dispose();
+			unityPlayer.Dispose();
 			gameFeatAppController.Dispose();
 		}else
 		{

@@ -72,12 +72,12 @@ public class CollectPanel : MonoBehaviour
 		rightButton.SetActive(false);
 		List<EiObject.EI_INDEX> list = DataManager.Instance.GetColletTypeEiList(type);
 
-		int k = 0;
+		int pageCount = 0;
 		GameObject currentPage = null;
 
-		int xPosition = 0;
+		int collectedIndex = 0;
 
-		GameObject obj = itemPrefab;
+		GameObject pagePrefab = itemPrefab;
 
 		// Four entries per page, so 9 entries make pages 0 to 2.
 		for (int i = 0; i < list.Count; ++i )//콜렉션 수만큼
@@ -85,26 +85,26 @@ public class CollectPanel : MonoBehaviour
 			//4개마다 페이지 추가
 			if(i % MAX_COLLECT_COUNT_IN_PAGE == 0)
 			{			
-				currentPage = (GameObject)Instantiate(obj);
-				currentPage.name = string.Format("page {0}", k++);
+				currentPage = (GameObject)Instantiate(pagePrefab);
+				currentPage.name = string.Format("page {0}", pageCount++);
 				currentPage.transform.parent = _uiGrid.transform;
 				currentPage.transform.localScale = Vector3.one;
 				currentPage.transform.localPosition = Vector3.zero;
 			}
 
-			// xPosition counts the collected entries before this one. Uncollected entries don't
+			// collectedIndex counts the collected entries before this one. Uncollected entries don't
 			// advance it.
-			currentPage.GetComponent<ZukanPageObject>().AddChildItem(list[i], DataManager.Instance.IsCollectEi(list[i]), xPosition);	
+			currentPage.GetComponent<ZukanPageObject>().AddChildItem(list[i], DataManager.Instance.IsCollectEi(list[i]), collectedIndex);	
 			if (DataManager.Instance.IsCollectEi(list[i]))
 			{
-				xPosition++;
+				collectedIndex++;
 			}
 		}
 		
 		eiCollectPanel.SetActive(true);
 		_uiGrid.Reposition();
 		// Page arrows appear only when there is more than one page.
-		if(k > 1)
+		if(pageCount > 1)
 		{
 			leftButton.SetActive(true);
 			rightButton.SetActive(true);

@@ -18,14 +18,14 @@ public class CollectPipe : MonoBehaviour {
 
 	void Start ()
 	{
-		Vector3 temp = new Vector3(Screen.width * 0.05f, Screen.height * 0.215f, 0);
+		Vector3 position = new Vector3(Screen.width * 0.05f, Screen.height * 0.215f, 0);
 		// Screen offset of 5% width and 21.5% height is converted to world space before the x
 		// shift by pipeWidth.
-		temp = GameManager.Instance.GetMainCamera().ScreenToWorldPoint(AspectUtility.convertScreenPosition(temp));
-		temp.x += pipeWidth;
+		position = GameManager.Instance.GetMainCamera().ScreenToWorldPoint(AspectUtility.convertScreenPosition(position));
+		position.x += pipeWidth;
 		// BD-1164 아이템 획득 주우러 가는 파이프 Z값 -50 추가
-		temp.z = -50f;
-		transform.position = temp;
+		position.z = -50f;
+		transform.position = position;
 	}
 	
 	void Update ()

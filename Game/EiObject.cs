@@ -494,11 +494,11 @@ public class EiObject : MonoBehaviour
 			effectCurTime = 0.0f;
 			effectTargetTime = Random.Range(1.0f, 3.0f );
 			//位置変更
-			float cmpdummy = Random.Range( -100.0f , 100.0f );
+			float offsetX = Random.Range( -100.0f , 100.0f );
 			float down = Random.Range( -100.0f , 100.0f ) - 100.0f;
 		
 			Vector3 setPos = this.transform.position;
-			setPos.x += cmpdummy;
+			setPos.x += offsetX;
 			setPos.y += down;
 			setPos.z -= 10.0f;
 		

@@ -191,14 +191,14 @@ public class EiSpawnManager : MonoBehaviour {
         WeatherManager.WEATHER myWeather = GameManager.Instance.GetWeatherManager().GetWeather();
         int curLevel = GameManager.Instance.GetExpManager().GetLevel();
 
-        float shokuninEiChange = 0.0f;
+        float eiChangeTotal = 0.0f;
         // Same rule as ChangeShokuninEi: element 0 absorbs the remainder of 100.
         for (int i = 1; i < changeSet.Length; i++)
         {
-            shokuninEiChange += changeSet[i].GetProbablity(curLevel, myWeather);
+            eiChangeTotal += changeSet[i].GetProbablity(curLevel, myWeather);
         }
 
-        if (shokuninEiChange > 100.0f)
+        if (eiChangeTotal > 100.0f)
         {
             Debug.LogError("changeEiObject Error. please check Probablity.");
             return false;
@@ -212,7 +212,7 @@ public class EiSpawnManager : MonoBehaviour {
         {
             if (i == 0)
             {
-                prob = 100.0f - shokuninEiChange;
+                prob = 100.0f - eiChangeTotal;
             }
             else
             {
@@ -381,10 +381,10 @@ public class EiSpawnManager : MonoBehaviour {
         int eiCount = curStageInfomation.eiCount;
         // eiCount+1 intervals keep pegs off the end points. Example: 4 fish gives steps 0.2, so
         // pegs at 20%, 40%, 60%, 80%.
-        float prob = 1.0f / (float)(eiCount + 1);
+        float step = 1.0f / (float)(eiCount + 1);
         for (int i = 1; i < eiCount + 1; i++)
         {
-            Vector3 newPosition = startPoint.transform.position * (1.0f - prob * i) + endPoint.transform.position * prob * i;
+            Vector3 newPosition = startPoint.transform.position * (1.0f - step * i) + endPoint.transform.position * step * i;
             // Small z step per peg gives each one its own depth so they don't overlap at the same
             // depth.
             newPosition.z += i * 0.1f;
@@ -435,7 +435,7 @@ public class EiSpawnManager : MonoBehaviour {
 
         for (int i = 1; i < eiCount + 1; i++)
         {
-            Vector3 newPosition = startPoint2.transform.position * (1.0f - prob * i) + endPoint2.transform.position * prob * i;
+            Vector3 newPosition = startPoint2.transform.position * (1.0f - step * i) + endPoint2.transform.position * step * i;
             // The extra 1.0 puts the second line a full depth behind the first.
             newPosition.z += i * 0.1f + 1.0f;
 
@@ -537,11 +537,11 @@ public class EiSpawnManager : MonoBehaviour {
         int eiCount = (int)((float)eiInfoList.Count * 0.5f);
 
         Debug.Log(eiCount);
-        float prob = 1.0f / (float)(eiCount + 1);
+        float step = 1.0f / (float)(eiCount + 1);
         int eiIndex = 0;
         for (int i = 1; i < eiCount + 1; i++)
         {
-            Vector3 newPosition = startPoint.transform.position * (1.0f - prob * i) + endPoint.transform.position * prob * i;
+            Vector3 newPosition = startPoint.transform.position * (1.0f - step * i) + endPoint.transform.position * step * i;
             newPosition.z += i * 0.1f;
 
             Vector3 newEiPosition = newPosition;
@@ -587,12 +587,12 @@ public class EiSpawnManager : MonoBehaviour {
         washingLineObject[0].SetActive(true);
 
         // Remaining entries, which may be one more than the first line held; spacing still uses
-        // the first line's prob.
+        // the first line's step.
         eiCount = eiInfoList.Count - eiIndex;
 
         for (int i = 1; i < eiCount + 1; i++)
         {
-            Vector3 newPosition = startPoint2.transform.position * (1.0f - prob * i) + endPoint2.transform.position * prob * i;
+            Vector3 newPosition = startPoint2.transform.position * (1.0f - step * i) + endPoint2.transform.position * step * i;
             newPosition.z += i * 0.1f + 1.0f;
 
             Vector3 newEiPosition = newPosition;

@@ -86,16 +86,16 @@ public class EnemySpawnManager : MonoBehaviour {
     public void CreateEnemy()
     {
         //위치 화면 왼쪽에서 스폰
-        Vector3 randomPosition = new Vector3(-20.0f, -30.0f, 0);
+        Vector3 spawnPosition = new Vector3(-20.0f, -30.0f, 0);
         // Screen point just off the lower left, converted to world space.
-        randomPosition = GameManager.Instance.GetMainCamera().ScreenToWorldPoint(randomPosition);
-        randomPosition.z = 0;
+        spawnPosition = GameManager.Instance.GetMainCamera().ScreenToWorldPoint(spawnPosition);
+        spawnPosition.z = 0;
 
-        GameObject NewEi = Instantiate(enemyPrefabs[0], randomPosition, Quaternion.identity) as GameObject;
+        GameObject newEnemy = Instantiate(enemyPrefabs[0], spawnPosition, Quaternion.identity) as GameObject;
 
-        NewEi.GetComponent<FlyObject>().Init(this);
+        newEnemy.GetComponent<FlyObject>().Init(this);
 
-        enemyList.Add(NewEi);
+        enemyList.Add(newEnemy);
     }
 
     public void ReleaseEnemy(GameObject _ob)

@@ -119,42 +119,42 @@ public class OrenoMinatoPanel : MonoBehaviour {
                 {
                     rightNewArrow.SetActive(true);
 
-					Vector3 josan3 = objectList[currentGrade].minatoObjectList[0].gameObject.transform.localPosition ;
+					Vector3 arrowPosition = objectList[currentGrade].minatoObjectList[0].gameObject.transform.localPosition ;
 					// Local y offset: second-to-last grade 5 below, last grade 55 above, others 5
 					// above; e.g. y 100 gives 95, 155 or 105.
 					if(currentGrade == minatoGradeTable.Length - 2)
 					{
-						josan3.y -= 5f ;
+						arrowPosition.y -= 5f ;
 					}
 					else if(currentGrade == minatoGradeTable.Length - 1)
 					{
-						josan3.y += 55f ;
+						arrowPosition.y += 55f ;
 					}
 					else
 					{
-						josan3.y += 5f ;
+						arrowPosition.y += 5f ;
 					}
-					rightNewArrow.transform.localPosition = josan3;
+					rightNewArrow.transform.localPosition = arrowPosition;
                 }
                 else
                 {
                     leftNewArrow.SetActive(true);
 
-					Vector3 josan4 = objectList[currentGrade].minatoObjectList[0].gameObject.transform.localPosition ;
+					Vector3 arrowPosition = objectList[currentGrade].minatoObjectList[0].gameObject.transform.localPosition ;
 
 					if(currentGrade == minatoGradeTable.Length - 2)
 					{
-						josan4.y -= 5f ;
+						arrowPosition.y -= 5f ;
 					}
 					else if(currentGrade == minatoGradeTable.Length - 1)
 					{
-						josan4.y += 55f ;
+						arrowPosition.y += 55f ;
 					}
 					else
 					{
-						josan4.y += 5;
+						arrowPosition.y += 5;
 					}
-					leftNewArrow.transform.localPosition = josan4;
+					leftNewArrow.transform.localPosition = arrowPosition;
                 }
                 curTime = 0.0f;
             }

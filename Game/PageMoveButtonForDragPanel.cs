@@ -75,7 +75,7 @@ public class PageMoveButtonForDragPanel : MonoBehaviour {
             _center.Recenter();
         }
 
-        int targetCount = _center.transform.childCount;
+        int pageCount = _center.transform.childCount;
         // Nothing centred yet: recenter and wait for the next check.
         if (_center.centeredObject == null)
         {
@@ -87,7 +87,7 @@ public class PageMoveButtonForDragPanel : MonoBehaviour {
         // child 0 is hidden together with the disabled button.
         if (int.Parse(_center.centeredObject.name.Substring(5)) ==  0 )
         {
-            if (_direction == DIRECTION.RIGHT && targetCount > 1)
+            if (_direction == DIRECTION.RIGHT && pageCount > 1)
             {
                 this.GetComponent<UIButton>().isEnabled = true;
                 this.transform.GetChild(0).gameObject.SetActive(true);
@@ -98,7 +98,7 @@ public class PageMoveButtonForDragPanel : MonoBehaviour {
                 this.transform.GetChild(0).gameObject.SetActive(false);
             }
         }
-        else if (int.Parse(_center.centeredObject.name.Substring(5)) == targetCount - 1)
+        else if (int.Parse(_center.centeredObject.name.Substring(5)) == pageCount - 1)
         {
             if (_direction == DIRECTION.RIGHT)
             {

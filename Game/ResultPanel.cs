@@ -165,9 +165,9 @@ public class ResultPanel : MonoBehaviour {
         GameManager.Instance.GetSoundManager().PlaySE(SoundManager.SE_SOUND_TYPE.SE_RESULT_LIST);
         uiGrid.Reposition();
         // Sets the newest row to z -10 after the grid has placed it.
-        Vector3 josan2 = showObject.transform.localPosition;
-        josan2.z = -10.0f;
-        showObject.transform.localPosition = josan2;
+        Vector3 rowPosition = showObject.transform.localPosition;
+        rowPosition.z = -10.0f;
+        showObject.transform.localPosition = rowPosition;
         curTime = 0.0f;
         lineCount++;
         // After the second row a random ad text is shown once; with an empty list the label keeps

@@ -37,12 +37,12 @@ public class SocialUploadButton : MonoBehaviour {
 	/// </summary>
 	void  completionHandler (string error , object result)
     {
-		GameObject obj = null;       
+		GameObject popup = null;       
 
 		if (error != null)
         {
-			obj = GameManager.Instance.GetUiPanelManager().PopupPanel(UiPanelManager.UI_PANEL.POPUP_MESSAGE);
-            obj.GetComponent<PopupMessagePanel>().PopupMessage(PopupMessagePanel.SYSTEM_POPUP.SYSTEM_UPLOAD_FAIL, null);
+			popup = GameManager.Instance.GetUiPanelManager().PopupPanel(UiPanelManager.UI_PANEL.POPUP_MESSAGE);
+            popup.GetComponent<PopupMessagePanel>().PopupMessage(PopupMessagePanel.SYSTEM_POPUP.SYSTEM_UPLOAD_FAIL, null);
             Debug.LogError(error);
 			GameManager.Instance.GetUiPanelManager().CloseWaitPanel() ;
 			GameManager.Instance.GetUiPanelManager().NotifyAndDestroy(parentPanel);
@@ -50,8 +50,8 @@ public class SocialUploadButton : MonoBehaviour {
         else
         {
 			Debug.Log ("upload succeed");
-			obj = GameManager.Instance.GetUiPanelManager().PopupPanel(UiPanelManager.UI_PANEL.POPUP_MESSAGE);
-            obj.GetComponent<PopupMessagePanel>().PopupMessage(PopupMessagePanel.SYSTEM_POPUP.SYSTEM_UPLOAD_SUCCESS, null);
+			popup = GameManager.Instance.GetUiPanelManager().PopupPanel(UiPanelManager.UI_PANEL.POPUP_MESSAGE);
+            popup.GetComponent<PopupMessagePanel>().PopupMessage(PopupMessagePanel.SYSTEM_POPUP.SYSTEM_UPLOAD_SUCCESS, null);
             StatisticsManager.Instance.AddSocialCount();
 			GameManager.Instance.GetUiPanelManager().CloseWaitPanel() ;
 			GameManager.Instance.GetUiPanelManager().NotifyAndDestroy(parentPanel);
@@ -87,8 +87,8 @@ public class SocialUploadButton : MonoBehaviour {
 			}
 			else
 			{
-				string[] readPermissions = new string[] { "publish_actions","publish_stream" };
-				FacebookAndroid.reauthorizeWithPublishPermissions( readPermissions, FacebookSessionDefaultAudience.Everyone);
+				string[] publishPermissions = new string[] { "publish_actions","publish_stream" };
+				FacebookAndroid.reauthorizeWithPublishPermissions( publishPermissions, FacebookSessionDefaultAudience.Everyone);
 			}
 		};
 

@@ -78,7 +78,7 @@ public class UraModeChangeHelper : MonoBehaviour
 
     }
 
-    void ChangeTextColor(bool _bDakr)
+    void ChangeTextColor(bool _bDark)
     {
         // Reads the field bDark, not the parameter.
         if (bDark)

@@ -6,7 +6,7 @@ public class WaitPanel : MonoBehaviour
 
     float curTime;
     int dotCount;
-    string timeFormat = "Wait..";
+    string waitText = "Wait..";
     public float maxWaitTime = 15;
     private float curWaitTime;
     // Use this for initialization
@@ -27,7 +27,7 @@ public class WaitPanel : MonoBehaviour
         {
             curTime = 0;
 
-            string str = timeFormat;
+            string str = waitText;
 
             dotCount++;
 
@@ -49,8 +49,8 @@ public class WaitPanel : MonoBehaviour
         if (curWaitTime > maxWaitTime)
         {
             GameManager.Instance.GetUiPanelManager().NotifyAndDestroy(gameObject);
-            GameObject e = GameManager.Instance.GetUiPanelManager().PopupPanel(UiPanelManager.UI_PANEL.POPUP_MESSAGE);
-            e.GetComponent<PopupMessagePanel>().PopupMessage(PopupMessagePanel.SYSTEM_POPUP.SYSTEM_TIMEOUT, null);
+            GameObject popup = GameManager.Instance.GetUiPanelManager().PopupPanel(UiPanelManager.UI_PANEL.POPUP_MESSAGE);
+            popup.GetComponent<PopupMessagePanel>().PopupMessage(PopupMessagePanel.SYSTEM_POPUP.SYSTEM_TIMEOUT, null);
         }
     }
 }

@@ -154,8 +154,8 @@ public class WeatherManager : MonoBehaviour {
 		case WEATHER.WEATHER_FINE:
 		{
 			// Fine weather chooses between two ambient tracks with equal odds.
-			int test = Random.Range(0, 100);
-			if(test<50)
+			int roll = Random.Range(0, 100);
+			if(roll<50)
 			{
 				GameManager.Instance.GetSoundManager().PlayEnvironment( SoundManager.ENVIRONMENT_SOUND_TYPE.FINE );
 			}

@@ -44,10 +44,10 @@ public class YureruObject : MonoBehaviour {
 	void GradientUpdate()
 	{
 		//x축 회전을 기준으로
-		float unity_degree = Input.acceleration.x * yureru_max_angle * 0.017453292f;
+		float target_angle = Input.acceleration.x * yureru_max_angle * 0.017453292f;
 
 		// Inside the dead zone the speed resets so the next swing starts slowly.
-		if( cur_angle + plus_minus > unity_degree && cur_angle - plus_minus < unity_degree)
+		if( cur_angle + plus_minus > target_angle && cur_angle - plus_minus < target_angle)
 		{
 			gradient_Speed = 0.5f;
 			bYureru = false;
@@ -56,7 +56,7 @@ public class YureruObject : MonoBehaviour {
 		
 		bYureru = true;
 
-		if( unity_degree > cur_angle )
+		if( target_angle > cur_angle )
 		{
 			//이전에 반대방향으로 움직였다면 속도를 리셋
 			if( direction == GRADIENT_DIR.DIR_LEFT )

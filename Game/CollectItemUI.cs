@@ -42,14 +42,14 @@ public class CollectItemUI : MonoBehaviour
 		_texture.mainTexture = GameManager.Instance.GetEiTextureManager().GetEiTexture(_index);
 		_texture.MakePixelPerfect();
 		// Each scale step multiplies the current scale, so SetItem is meant to run once per item.
-		if((int)_index >= (int)EiObject.EI_INDEX.SOUTSOUTSUI  &&
-			(int)_index <= (int)EiObject.EI_INDEX.SINWABIYORI)
+		if(_index >= EiObject.EI_INDEX.SOUTSOUTSUI  &&
+			_index <= EiObject.EI_INDEX.SINWABIYORI)
 		{
 			Vector3 originalScale = gameObject.transform.localScale; 
 			transform.localScale =originalScale * 1.24f;
 		}
-		if((int)_index >= (int)EiObject.EI_INDEX.JIGOKUGATANI  &&
-			(int)_index <= (int)EiObject.EI_INDEX.IKAREINOYUKEMURI)
+		if(_index >= EiObject.EI_INDEX.JIGOKUGATANI  &&
+			_index <= EiObject.EI_INDEX.IKAREINOYUKEMURI)
 		{
 			Vector3 originalScale = gameObject.transform.localScale; 
 			transform.localScale =originalScale * 0.85f;

@@ -276,7 +276,7 @@ public class DataManager : MonoBehaviour {
 	/// </summary>
 	public bool IsItemBuyComplete( BoatItem.BOAT_ITEM stage )
 	{
-		List<CookItem.COOKITEM> itemList = Instance.GetStageItemList( (BoatItem.BOAT_ITEM)stage );
+		List<CookItem.COOKITEM> itemList = Instance.GetStageItemList( stage );
 
 		if(itemList.Count == 0)	{
 			return false;
@@ -790,7 +790,7 @@ public class DataManager : MonoBehaviour {
 		int count = 0;
 		// This call matters for its side effect. It fills stageEiList, which is what the loop
 		// below counts.
-		List<EiObject.EI_INDEX> list = GetStageEiList(stage);
+		GetStageEiList(stage);
 		foreach(EiObject.EI_INDEX index in stageEiList)
 		{
 			if(totalCollectList.Contains( (int)index ))
@@ -813,7 +813,7 @@ public class DataManager : MonoBehaviour {
 		int eiCount = 0;
 		
 		// Fills the shared stageEiList that the loop below walks.
-		List<EiObject.EI_INDEX> list = GetStageEiList(stage);
+		GetStageEiList(stage);
 		foreach(EiObject.EI_INDEX index in stageEiList)
 		{
 			if(totalCollectList.Contains( (int)index ))
@@ -1426,7 +1426,7 @@ public class DataManager : MonoBehaviour {
 	{
 		// Besides counting, this call leaves stageEiList holding this type's members, and the loop
 		// below depends on that. An empty type gives 0 == 0 and so counts as complete.
-		int curCount = GetCollectTypeCount(_zukanType);
+		GetCollectTypeCount(_zukanType);
 		
 		int eiCount = 0;
 		foreach(EiObject.EI_INDEX index in stageEiList)

@@ -37,12 +37,7 @@ public class EiChangeInfomation
         // レシピが残っていたら加算
         if (DataManager.Instance.IsRemainItem(cookInfo.cookItem))
         {
-            float recipeProba = 0;
-
-            recipeProba = cookInfo.cookProbablity;
-
-            addProbablity += recipeProba;
-
+            addProbablity += cookInfo.cookProbablity;
         }
 
         // Negative table values can cancel each other out but never give a result below 0.

@@ -417,7 +417,7 @@ public class EiObject : MonoBehaviour
 		float _dryTime = GameManager.Instance.GetTimeManager().GetDryTime();
 		// The change time is a random value from half the dry time up to the dry time, truncated
 		// to whole seconds. For example, a dry time of 7200 gives a value in 3600 to 7199.
-		myChangeTimeSecond = ( int )Random.Range( ( float )_dryTime*0.5f , ( float )_dryTime );
+		myChangeTimeSecond = ( int )Random.Range( _dryTime*0.5f , _dryTime );
 
 		// Bad weather shortens the time until the object turns bad. Rain or thunder gives 30
 		// minutes to 1 day, cloud gives 1 to 2 days, and anything else gives 8 hours to 3 days.
@@ -761,9 +761,7 @@ public class EiObject : MonoBehaviour
 		scale.x = original_local_scale.x - original_local_scale.x*( cur_scale_rate*0.5f );
 		scale.y = original_local_scale.y * ( 1 + cur_scale_rate );
 		transform.localScale = scale;
-		Quaternion q;
-		q = new Quaternion();
-		q = Quaternion.LookRotation( eiManager.eiBoxPoint.transform.position - transform.position , Vector3.forward );
+		Quaternion q = Quaternion.LookRotation( eiManager.eiBoxPoint.transform.position - transform.position , Vector3.forward );
 		q.x = 0.0f;
 		q.y = 0.0f;
 		
@@ -876,7 +874,7 @@ public class EiObject : MonoBehaviour
 			timeElapseRate = 1.0f;
 		}
 		
-		double curElapseSecond = ( double )GameManager.Instance.GetTimeManager().GetElapseSecond();
+		double curElapseSecond = GameManager.Instance.GetTimeManager().GetElapseSecond();
 		
 		// Turning bad comes before the normal change, so once both times have passed, the bad form
 		// wins. Rare objects and the easy stage never turn bad.
@@ -1097,7 +1095,7 @@ public class EiObject : MonoBehaviour
 			{
 				// A drag of one tenth of the screen height gives a pull of 1. The pull sound plays
 				// once the pull reaches 0.2, and the flag stops it from repeating until release.
-				float toP = offset/( ( float )Screen.height*0.1f );
+				float toP = offset/( Screen.height*0.1f );
 				
 				if( !bPulldownSoundOnShot && toP >= MIN_FALLINBOX_TIME )
 				{
@@ -1167,11 +1165,9 @@ public class EiObject : MonoBehaviour
 			positionPoint.z = 0.0f;
 			cq.SetFromToRotation( currentTouchPoint , positionPoint );
 			
-			Quaternion q;
-			q = new Quaternion();
 			// Only the z and w parts are kept, so the object turns toward the finger in the screen
 			// plane.
-			q = Quaternion.LookRotation( mainCamera.ScreenToWorldPoint(currentTouchPoint) - transform.position , Vector3.forward );
+			Quaternion q = Quaternion.LookRotation( mainCamera.ScreenToWorldPoint(currentTouchPoint) - transform.position , Vector3.forward );
 			q.x = 0.0f;
 			q.y = 0.0f;
 

@@ -556,7 +556,7 @@ public class GameManager : MonoBehaviour {
 
         yield return new WaitForEndOfFrame();
         Texture2D screenshotTexture = new Texture2D(Screen.width, Screen.width, TextureFormat.ARGB32, false);
-        screenshotTexture.ReadPixels(new Rect(0.0f, Screen.height * 0.2815f, (float)Screen.width, (float)Screen.width), 0, 0);
+        screenshotTexture.ReadPixels(new Rect(0.0f, Screen.height * 0.2815f, Screen.width, Screen.width), 0, 0);
         screenshotTexture.Apply();
 		
         GameObject clone = uiPanelManger.PopupPanel(UiPanelManager.UI_PANEL.SCREENSHOTPANEL);

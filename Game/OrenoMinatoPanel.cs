@@ -103,8 +103,7 @@ public class OrenoMinatoPanel : MonoBehaviour {
                 popup.GetComponent<PopupMessagePanel>().PopupMessage(PopupMessagePanel.POPUP_MESSAGE.NONE_CLICK, titleFormat, minatoGradeTable[currentGrade].text, null);
                 GameManager.Instance.GetSoundManager().PlaySE(SoundManager.SE_SOUND_TYPE.SE_MINATO_LEVEL_UP);
 
-                Camera orenoCamera;
-                orenoCamera = NGUITools.FindCameraForLayer(this.gameObject.layer);
+                Camera orenoCamera = NGUITools.FindCameraForLayer(this.gameObject.layer);
 
 				// The screen x of the grade's first object decides the arrow: right half of the
 				// screen uses the right arrow, left half the left one.
@@ -267,8 +266,7 @@ public class OrenoMinatoPanel : MonoBehaviour {
             popup.GetComponent<PopupMessagePanel>().PopupMessage(PopupMessagePanel.POPUP_MESSAGE.NONE_CLICK, titleFormat, minatoGradeTable[currentGrade].text, null);
             GameManager.Instance.GetSoundManager().PlaySE(SoundManager.SE_SOUND_TYPE.SE_MINATO_LEVEL_UP);
 
-            Camera orenoCamera;
-            orenoCamera = NGUITools.FindCameraForLayer(this.gameObject.layer);
+            Camera orenoCamera = NGUITools.FindCameraForLayer(this.gameObject.layer);
 
 			Vector3 minatoScreenPos = orenoCamera.WorldToScreenPoint( objectList[currentGrade].minatoObjectList[0].gameObject.transform.position );
 

@@ -213,8 +213,7 @@ public class ResultPanel : MonoBehaviour {
 
         foreach (KeyValuePair<int, int> kvp in makeList)
         {
-            EiData data;
-            data = new EiData();
+            EiData data = new EiData();
             data.index = kvp.Key;
             data.count = kvp.Value;
             eiQueue.Enqueue(data);

@@ -85,8 +85,7 @@ public class SelectPanelBase : MonoBehaviour {
         if (centerItem == null) return;
         BaseItem itemData = centerItem.GetComponent<BaseItem>();
         descBox.ChangeItemLabel(itemData.name, itemData.desc, itemData.coinCost);
-        string objName = centerItem.name;
-        indigateBall.ChangeIndex(int.Parse(objName.Substring(5)));
+        indigateBall.ChangeIndex(int.Parse(centerItem.name.Substring(5)));
 
         // Both coin and level must pass for the plain enabled buy state.
         if (itemData.coinCost <= DataManager.Instance.GetUserCoin()

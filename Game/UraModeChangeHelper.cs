@@ -83,18 +83,14 @@ public class UraModeChangeHelper : MonoBehaviour
         // Reads the field bDark, not the parameter.
         if (bDark)
         {
-            UILabel[] label = TextLabelArray;
-
-            foreach (UILabel l in label)
+            foreach (UILabel l in TextLabelArray)
             {
                 l.color = Color.white;
             }
         }
         else
         {
-            UILabel[] label = TextLabelArray;
-
-            foreach (UILabel l in label)
+            foreach (UILabel l in TextLabelArray)
             {
                 l.color = new Color(62f/255f, 58f/255f, 57f/255f , 1.0f);
             }

@@ -54,8 +54,7 @@ public class WeatherManager : MonoBehaviour {
 		}
 
 		// Weights don't need to sum to 1; for example 2,1,1,0 gives fine 50%, cloud 25%, rain 25%.
-		float totalPoint = 0;
-		totalPoint = weatherTableByStage[stage].fine +
+		float totalPoint = weatherTableByStage[stage].fine +
 					 weatherTableByStage[stage].cloud +
 					 weatherTableByStage[stage].rain +
 					 weatherTableByStage[stage].thunder;

@@ -33,11 +33,9 @@ public class YamiStartButton : MonoBehaviour
 
         
 
-        int count = 0;
-
         // The first two characters of the selected entry must be digits, so an entry like "05..."
         // gives 5; any other text makes int.Parse throw.
-        count = int.Parse(_popupList.selection.Substring(0,2));
+        int count = int.Parse(_popupList.selection.Substring(0,2));
         
         // When more tickets are requested than are held, the click does nothing.
         if (count <= DataManager.Instance.GetTicketCount())

@@ -270,7 +270,7 @@ public class EiObject : MonoBehaviour
 
 		eulerAnglesZ = transform.localEulerAngles.z;
 
-		targetEmotionTime = Random.Range( 0.5f , MAX_EMOTION_TIME );
+		targetEmotionTime = Random.Range( MIN_EMOTION_TIME , MAX_EMOTION_TIME );
 		fallInBoxTargetTime = Random.Range( MIN_FALLINBOX_TIME , MAX_FALLINBOX_TIME );
 	}
 
@@ -604,7 +604,7 @@ public class EiObject : MonoBehaviour
 			curEmotionTime += Time.deltaTime;
 			if( curEmotionTime > targetEmotionTime )
 			{
-				targetEmotionTime = Random.Range( 0.5f, MAX_EMOTION_TIME );
+				targetEmotionTime = Random.Range( MIN_EMOTION_TIME, MAX_EMOTION_TIME );
 				bRestoreEmotion = false;
 				curEmotionTime = 0.0f;
 				myBone.RestoreTextures();
@@ -827,7 +827,7 @@ public class EiObject : MonoBehaviour
 		// The tilt is turned into an angle and clamped to ±1 radian to steer the fall. For
 		// example, acceleration x = 0.5 gives −45°, which is about −0.785 rad.
 		float accelerationEulerAnglesZ = -Input.acceleration.x*90.0f;
-		float rotateRadian = 0.0174532924f * accelerationEulerAnglesZ;
+		float rotateRadian = Mathf.Deg2Rad * accelerationEulerAnglesZ;
 		if( rotateRadian > 1 )
 		{
 			rotateRadian = 1;

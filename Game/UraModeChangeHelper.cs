@@ -101,7 +101,7 @@ public class UraModeChangeHelper : MonoBehaviour
     {
         // Stage 0 and stages locked above the player's level use the default box; other stages use
         // the white dark-mode box.
-        if ((int)stage == 0)
+        if (stage == BoatItem.BOAT_ITEM.STAGE_0)
         {
             windowSprite.spriteName = "ui_messagebox_default";
         }

@@ -59,7 +59,7 @@ public class WeatherManager : MonoBehaviour {
 					 weatherTableByStage[stage].rain +
 					 weatherTableByStage[stage].thunder;
 
-		float[] weatherGauge = new float[4];
+		float[] weatherGauge = new float[(int)WEATHER.WEATHER_MAX];
 		weatherGauge[0] = weatherTableByStage[stage].fine;
 		weatherGauge[1] = weatherTableByStage[stage].cloud;
 		weatherGauge[2] = weatherTableByStage[stage].rain;

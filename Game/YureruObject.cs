@@ -4,7 +4,7 @@ public class YureruObject : MonoBehaviour {
 	/// <summary>
 	/// Dead zone of 3 degrees in radians; within it the object counts as settled.
 	/// </summary>
-	private const float plus_minus = 3.0f * 0.017453292f;
+	private const float plus_minus = 3.0f * Mathf.Deg2Rad;
 
 	private enum GRADIENT_DIR
 	{
@@ -44,7 +44,7 @@ public class YureruObject : MonoBehaviour {
 	void GradientUpdate()
 	{
 		//x축 회전을 기준으로
-		float target_angle = Input.acceleration.x * yureru_max_angle * 0.017453292f;
+		float target_angle = Input.acceleration.x * yureru_max_angle * Mathf.Deg2Rad;
 
 		// Inside the dead zone the speed resets so the next swing starts slowly.
 		if( cur_angle + plus_minus > target_angle && cur_angle - plus_minus < target_angle)
